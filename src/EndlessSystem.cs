@@ -115,13 +115,13 @@ public class EndlessSystem : MonoBehaviour
                 Isplayer_intoTheGate = false;
                 Is_frameMove = false;
 
-                // The int Random.Range excludes its upper bound, so with Length-1 the last wave in
-                // each array is never chosen. A Level above 2 spawns nothing.
+                // The int Random.Range excludes its upper bound, so every wave in the level's array
+                // can be chosen. A Level above 2 spawns nothing.
                 switch (Level)
                 {
-                    case 0: go = Instantiate(Enemys01[Random.Range(0, Enemys01.Length-1)]); break;
-                    case 1: go = Instantiate(Enemys02[Random.Range(0, Enemys02.Length-1)]); break;
-                    case 2: go = Instantiate(Enemys03[Random.Range(0, Enemys03.Length-1)]); break;
+                    case 0: go = Instantiate(Enemys01[Random.Range(0, Enemys01.Length)]); break;
+                    case 1: go = Instantiate(Enemys02[Random.Range(0, Enemys02.Length)]); break;
+                    case 2: go = Instantiate(Enemys03[Random.Range(0, Enemys03.Length)]); break;
                 }
                 battleSystem.SpriteUpdate();
                 GateExtraTime= 0;
