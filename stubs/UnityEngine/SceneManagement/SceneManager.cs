@@ -41,6 +41,13 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(int sceneBuildIndex) => LoadScene(order[sceneBuildIndex]);
 
+        internal static void Reset()
+        {
+            builders.Clear();
+            active = new Scene { name = "", buildIndex = -1 };
+            next = null;
+        }
+
         internal static void EndOfFrame()
         {
             if (next == null)
