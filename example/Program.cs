@@ -48,7 +48,8 @@ public static class Program
             Input.SetMouseButton(0, enemy != null);
             if (enemy != null)
             {
-                Input.mousePosition = Camera.main.WorldToScreenPoint(enemy.transform.position);
+                Vector3 mouse = Camera.main.WorldToScreenPoint(enemy.transform.position);
+                Input.mousePosition = new Vector3(mouse.x, mouse.y, 0f);
             }
             Engine.Step(1f / 60f);
         }

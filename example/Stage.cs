@@ -110,7 +110,7 @@ public static class Stage
         g.tag = "Enemy";
         BoxCollider box = g.GetComponent<BoxCollider>();
         box.isTrigger = true;
-        box.size = new Vector3(0.8f, 0.8f, 2f);
+        box.size = new Vector3(0.8f, 0.8f, 4f);
         Child(g, "leftwing", new Vector3(-0.3f, 0f, 0f), typeof(SpriteRenderer));
         Child(g, "rightwing", new Vector3(0.3f, 0f, 0f), typeof(SpriteRenderer));
         g.AddComponent<enm_handbat>().Set("speed", 0.5f);

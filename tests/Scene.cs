@@ -19,6 +19,13 @@ public abstract class Scene : IDisposable
         UnityEngine.Random.InitState(7);
         PlayerPrefs.SetPath(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "tests-playerprefs-" + Guid.NewGuid() + ".txt"));
         SceneManager.SetBuildOrder(Stage.Scenes);
+        // The game's statics, as a new run of the game has them.
+        BattleSystem.Is2Dor3D = true;
+        BattleSystem.Enemy2DCount = BattleSystem.Enemy3DCount = 0;
+        PlayerMove.player_CanMove = true;
+        SomebodyToLove.playerHitPoint = 5;
+        SceneController.SpecialRestart = false;
+        SceneController.activeSceneNumber = 0;
     }
 
     protected static void Run(float seconds)
