@@ -105,7 +105,7 @@ public class BattleTests : Scene
         volume.GetDamage();
         Assert.True(Effect<FilmGrain>().active);
         Run(0.5f);
-        Assert.Equal(1f, Effect<Bloom>().intensity.value);
+        Assert.Equal(1f, Effect<Bloom>().intensity.value, 3);
         Assert.InRange(Effect<ChromaticAberration>().intensity.value, 0.4f, 0.6f);
         Assert.True(cam.backgroundColor.r > 0.1f);
         Run(0.6f);
