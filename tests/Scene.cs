@@ -12,12 +12,13 @@ using Xunit;
 public abstract class Scene : IDisposable
 {
     protected const float Frame = 1f / 60f;
+    protected readonly string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "tests-playerprefs-" + Guid.NewGuid() + ".txt");
 
     protected Scene()
     {
         Engine.Reset();
         UnityEngine.Random.InitState(7);
-        PlayerPrefs.SetPath(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "tests-playerprefs-" + Guid.NewGuid() + ".txt"));
+        PlayerPrefs.SetPath(path);
         SceneManager.SetBuildOrder(Stage.Scenes);
         // The game's statics, as a new run of the game has them.
         BattleSystem.Is2Dor3D = true;
@@ -46,8 +47,29 @@ public abstract class Scene : IDisposable
         }
     }
 
+    protected static bool Open(GateController gate) => gate.gameObject.activeSelf && gate.GetComponent<CapsuleCollider>().enabled && !gate.IsShrink;
+
+    // Waits for the gate to open and puts the player in it.
+    protected static void Enter(GateController gate)
+    {
+        RunUntil(() => Open(gate));
+        GameObject.Find("Player").GetComponent<Rigidbody>().position = new Vector3(0f, -0.5f, 0.25f);
+    }
+
+    // Takes every enemy of a wave to 0 hit points.
+    protected static void Kill(GameObject wave)
+    {
+        Run(0.1f);
+        for (int i = 0; i < wave.transform.childCount; i++)
+        {
+            wave.transform.GetChild(i).GetComponent<EnemyHp>().myHp = 0;
+        }
+        Run(0.1f);
+    }
+
     public void Dispose()
     {
+        System.IO.File.Delete(path);
         Assert.Empty(Engine.Errors);
     }
 }

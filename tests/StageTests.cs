@@ -25,26 +25,14 @@ public class StageTests : Scene
         Engine.Step(Frame);
     }
 
-    bool GateOpen() => gate.gameObject.activeSelf && gate.GetComponent<CapsuleCollider>().enabled;
-
     void PassGate()
     {
         int progress = frame.Progress;
-        RunUntil(GateOpen);
-        player.position = new Vector3(0f, -0.5f, 0.25f);
+        Enter(gate);
         RunUntil(() => frame.Progress > progress || SceneManager.GetActiveScene().name != "Stage0");
     }
 
-    void KillWave()
-    {
-        GameObject wave = frame.Get<GameObject>("go");
-        Run(0.1f);
-        for (int i = 0; i < wave.transform.childCount; i++)
-        {
-            wave.transform.GetChild(i).GetComponent<EnemyHp>().myHp = 0;
-        }
-        Run(0.1f);
-    }
+    void KillWave() => Kill(frame.Get<GameObject>("go"));
 
     NumberCount Countdown => frame.Get<NumberCount>("numberCount");
 
@@ -54,7 +42,7 @@ public class StageTests : Scene
         Load();
         Run(2.5f);
         Assert.False(gate.gameObject.activeSelf);
-        RunUntil(GateOpen, 1.5f);
+        RunUntil(() => Open(gate), 1.5f);
         Assert.Equal(99, Countdown.Count);
         Assert.Equal("9", Countdown.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite.name);
 
@@ -70,7 +58,7 @@ public class StageTests : Scene
 
         KillWave();
         Assert.True(frame.CanMove);
-        RunUntil(GateOpen, 4f);
+        RunUntil(() => Open(gate), 4f);
         Assert.True(wave == null);
         Assert.Equal(98, Countdown.Count);
     }
@@ -79,7 +67,7 @@ public class StageTests : Scene
     public void ProgressFourSpeedsUpRestoresHeartsAndLengthensThePassage()
     {
         Load(f => f.Progress = 4);
-        RunUntil(GateOpen);
+        RunUntil(() => Open(gate));
         Assert.Equal("speed", Countdown.transform.GetChild(2).GetComponent<SpriteRenderer>().sprite.name);
         SomebodyToLove.playerHitPoint = 3;
         player.position = new Vector3(0f, -0.5f, 0.25f);
@@ -125,7 +113,7 @@ public class StageTests : Scene
             f.Progress = 42;
             f.Set("EnemyNumber", new int[50]);
         });
-        RunUntil(GateOpen);
+        RunUntil(() => Open(gate));
         Assert.Equal(0f, Camera.main.GetComponent<AudioSource>().volume);
         PassGate();
         Assert.Equal("End", SceneManager.GetActiveScene().name);
