@@ -18,7 +18,7 @@ public static class Program
         Engine.Step(1f / 60f);
 
         string scene = "";
-        int progress = -1, count2D = -1, hearts = -1, hp = -1;
+        int progress = -1, count2D = -1, count3D = -1, hearts = -1, hp = -1;
         bool gateOpen = false;
         for (int frame = 0; frame < 60 * 50 && progress < 3; frame++)
         {
@@ -31,6 +31,7 @@ public static class Program
             Say(ref scene, SceneManager.GetActiveScene().name, "scene");
             Say(ref progress, frameSystem.Progress, "Progress");
             Say(ref count2D, BattleSystem.Enemy2DCount, "2D enemies");
+            Say(ref count3D, BattleSystem.Enemy3DCount, "3D enemies");
             Say(ref hearts, SomebodyToLove.playerHitPoint, "hearts");
             if (enemy != null)
             {

@@ -120,13 +120,7 @@ public class AimTests : Scene
     {
         cam = Stage.MainCamera();
         cam.orthographic = true;
-        Stage.Controller();
-        Stage.UiImage("specialGauge");
-        Stage.Player(new Vector3(-3f, 0f, 0.25f)).GetComponent<Rigidbody>().useGravity = false;
-        GameObject g = Stage.Obj("Target_cursor", Vector3.zero, typeof(LineRenderer), typeof(AudioSource), typeof(SpriteRenderer));
-        Stage.Child(g, "hit", Vector3.zero, typeof(ParticleSystem));
-        Stage.Child(g, "ring", Vector3.zero, typeof(SpriteRenderer));
-        g.AddComponent<TargetMove>();
+        GameObject g = OldCursor();
         EnemyHp target = Target(new Vector3(2f, 1f, 0.25f));
         target.GetComponent<BoxCollider>().size = new Vector3(1f, 1f, 20f);
         Run(0.1f);

@@ -110,13 +110,7 @@ public class BossTests : Scene
     public void OlderRushSpawnsTheSameWayAndSwitchesTheViewAtSeven()
     {
         Camera cam = Stage.MainCamera();
-        Stage.Controller();
-        Stage.UiImage("specialGauge");
-        Stage.Player(new Vector3(-3f, 0f, 0.25f)).GetComponent<Rigidbody>().useGravity = false;
-        GameObject cursor = Stage.Obj("Target_cursor", Vector3.zero, typeof(LineRenderer), typeof(AudioSource), typeof(SpriteRenderer));
-        Stage.Child(cursor, "hit", Vector3.zero, typeof(ParticleSystem));
-        Stage.Child(cursor, "ring", Vector3.zero, typeof(SpriteRenderer));
-        cursor.AddComponent<TargetMove>();
+        GameObject cursor = OldCursor();
         Stage.HpPool(4);
         BossController oldBoss = Stage.Obj("boss", Vector3.zero).AddComponent<BossController>();
         oldBoss.enabled = false;

@@ -47,6 +47,19 @@ public abstract class Scene : IDisposable
         }
     }
 
+    // The older cursor, TargetMove, with what its Start looks up.
+    protected static GameObject OldCursor()
+    {
+        Stage.Controller();
+        Stage.UiImage("specialGauge");
+        Stage.Player(new Vector3(-3f, 0f, 0.25f)).GetComponent<Rigidbody>().useGravity = false;
+        GameObject g = Stage.Obj("Target_cursor", Vector3.zero, typeof(LineRenderer), typeof(AudioSource), typeof(SpriteRenderer));
+        Stage.Child(g, "hit", Vector3.zero, typeof(ParticleSystem));
+        Stage.Child(g, "ring", Vector3.zero, typeof(SpriteRenderer));
+        g.AddComponent<TargetMove>();
+        return g;
+    }
+
     protected static bool Open(GateController gate) => gate.gameObject.activeSelf && gate.GetComponent<CapsuleCollider>().enabled && !gate.IsShrink;
 
     // Waits for the gate to open and puts the player in it.
