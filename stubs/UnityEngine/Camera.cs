@@ -9,10 +9,11 @@ namespace UnityEngine
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
         public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
         public Color backgroundColor { get; set; } = Color.black;
 
-        public float aspect => (float)Screen.width / Screen.height;
+        const float NearClipPlane = 0.3f;
+
+        static float Aspect => (float)Screen.width / Screen.height;
 
         // The first enabled camera on an active object tagged MainCamera.
         public static Camera main
@@ -37,7 +38,7 @@ namespace UnityEngine
         {
             Vector3 local = Quaternion.Inverse(transform.rotation) * (p - transform.position);
             float h = HalfHeight(local.z);
-            float nx = local.x / (h * aspect), ny = local.y / h;
+            float nx = local.x / (h * Aspect), ny = local.y / h;
             return new Vector3((nx + 1f) * 0.5f * Screen.width, (ny + 1f) * 0.5f * Screen.height, local.z);
         }
 
@@ -46,13 +47,13 @@ namespace UnityEngine
         {
             float h = HalfHeight(s.z);
             float nx = s.x / Screen.width * 2f - 1f, ny = s.y / Screen.height * 2f - 1f;
-            return transform.position + transform.rotation * new Vector3(nx * h * aspect, ny * h, s.z);
+            return transform.position + transform.rotation * new Vector3(nx * h * Aspect, ny * h, s.z);
         }
 
         public Ray ScreenPointToRay(Vector3 s)
         {
-            Vector3 near = ScreenToWorldPoint(new Vector3(s.x, s.y, nearClipPlane));
-            Vector3 far = ScreenToWorldPoint(new Vector3(s.x, s.y, nearClipPlane + 1f));
+            Vector3 near = ScreenToWorldPoint(new Vector3(s.x, s.y, NearClipPlane));
+            Vector3 far = ScreenToWorldPoint(new Vector3(s.x, s.y, NearClipPlane + 1f));
             return new Ray(near, far - near);
         }
 

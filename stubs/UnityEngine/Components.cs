@@ -84,7 +84,6 @@ namespace UnityEngine
         public float endWidth { get; set; } = 1f;
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
-        public int positionCount => positions.Length;
 
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
 

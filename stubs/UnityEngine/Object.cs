@@ -58,10 +58,6 @@ namespace UnityEngine
         internal bool isTemplate;
         internal bool born;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         // A RectTransform among the types makes a UI object.
         public GameObject(string name, params Type[] components)
         {
@@ -244,8 +240,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled => enabledFlag && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour

@@ -67,7 +67,6 @@ namespace UnityEngine
         public float mass { get; set; } = 1f;
         public float drag { get; set; }
         public bool useGravity { get; set; } = true;
-        public bool isKinematic { get; set; }
 
         public Vector3 position
         {
@@ -146,10 +145,6 @@ namespace UnityEngine
             List<Collider> all = Colliders();
             foreach (Rigidbody body in Engine.LiveComponents<Rigidbody>().ToList())
             {
-                if (body.isKinematic)
-                {
-                    continue;
-                }
                 Vector3 v = body.velocity;
                 if (body.useGravity)
                 {
