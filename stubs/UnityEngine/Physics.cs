@@ -23,11 +23,11 @@ namespace UnityEngine
         internal virtual Vector3 HalfSize => Vector3.zero;
 
         // The world-space box around the collider.
-        internal void Bounds(out Vector3 min, out Vector3 max)
+        internal (Vector3 min, Vector3 max) Bounds()
         {
             Vector3 h = HalfSize;
-            min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
-            max = -min;
+            Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
+            Vector3 max = -min;
             for (int i = 0; i < 8; i++)
             {
                 Vector3 corner = center + new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z);
@@ -38,6 +38,7 @@ namespace UnityEngine
                     max[a] = Math.Max(max[a], p[a]);
                 }
             }
+            return (min, max);
         }
     }
 
@@ -99,7 +100,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                c.Bounds(out Vector3 min, out Vector3 max);
+                (Vector3 min, Vector3 max) = c.Bounds();
                 if (Hit(ray, min, max, out float d) && d <= maxDistance && d < best)
                 {
                     best = d;
@@ -133,11 +134,9 @@ namespace UnityEngine
             return near <= far && near > 0f;
         }
 
-        static bool Overlap(Collider a, Collider b)
+        static bool Overlap((Vector3 min, Vector3 max) a, (Vector3 min, Vector3 max) b)
         {
-            a.Bounds(out Vector3 amin, out Vector3 amax);
-            b.Bounds(out Vector3 bmin, out Vector3 bmax);
-            return amin.x < bmax.x && bmin.x < amax.x && amin.y < bmax.y && bmin.y < amax.y && amin.z < bmax.z && bmin.z < amax.z;
+            return a.min.x < b.max.x && b.min.x < a.max.x && a.min.y < b.max.y && b.min.y < a.max.y && a.min.z < b.max.z && b.min.z < a.max.z;
         }
 
         internal static void Simulate(float step)
@@ -158,12 +157,13 @@ namespace UnityEngine
 
             var now = new HashSet<(Collider, Collider)>();
             all = Colliders();
+            var boxes = all.Select(c => c.Bounds()).ToList();
             for (int i = 0; i < all.Count; i++)
             {
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && Overlap(a, b))
+                    if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && Overlap(boxes[i], boxes[j]))
                     {
                         now.Add((a, b));
                         if (!touching.Contains((a, b)))
@@ -185,12 +185,17 @@ namespace UnityEngine
             {
                 foreach (Collider other in all)
                 {
-                    if (other.isTrigger || other.gameObject == body.gameObject || !Overlap(mine, other))
+                    if (other.isTrigger || other.gameObject == body.gameObject)
                     {
                         continue;
                     }
-                    mine.Bounds(out Vector3 amin, out Vector3 amax);
-                    other.Bounds(out Vector3 bmin, out Vector3 bmax);
+                    // Mine is measured again for each other collider, as a push moves it.
+                    (Vector3 amin, Vector3 amax) = mine.Bounds();
+                    (Vector3 bmin, Vector3 bmax) = other.Bounds();
+                    if (!Overlap((amin, amax), (bmin, bmax)))
+                    {
+                        continue;
+                    }
                     int axis = 0;
                     float push = float.PositiveInfinity;
                     for (int a = 0; a < 3; a++)
