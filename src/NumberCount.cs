@@ -34,14 +34,14 @@ public class NumberCount : MonoBehaviour
         // would drop its hundreds digit.
         int tens = GetPointDigit(Count, 2);
         int ones = GetPointDigit(Count, 1);
-        if (tens != 0)
+        if (tens > 0)
         {
             tensRenderer.sprite = numbers[tens];
         }
         else
         {
-            // Once the tens digit is zero the ones sprite is moved to z = 10 and is not moved
-            // back, even if Count later rises.
+            // Once the tens digit is zero or below, the ones sprite is moved to z = 10 and is not
+            // moved back, even if Count later rises.
             onesRenderer.transform.localPosition = new Vector3(0, 0, 10);
             tensRenderer.sprite = null;
         }

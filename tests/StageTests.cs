@@ -130,4 +130,19 @@ public class StageTests : Scene
         Load(f => f.StageNumber = 2);
         Assert.Equal(40, frame.Progress);
     }
+
+    [Fact]
+    public void TheCountdownPastMinusTenShowsNoDigits()
+    {
+        SceneController.SpecialRestart = true;
+        Load();
+        for (int i = 0; i < 11; i++)
+        {
+            Countdown.CountDown(1);
+        }
+        Assert.Equal(-11, Countdown.Count);
+        Assert.Null(Countdown.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite);
+        Assert.Null(Countdown.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite);
+        Assert.Equal("speed", Countdown.transform.GetChild(2).GetComponent<SpriteRenderer>().sprite.name);
+    }
 }
