@@ -103,7 +103,7 @@ public class Both_Cam : MonoBehaviour
                 // dodge.
                 myTra.rotation = Quaternion.Slerp(myTra.rotation, c, 5 * Time.deltaTime);
                 myLine.SetPosition(0, myTra.localPosition + myTra.forward * 0.5f);
-                myLine.SetPosition(1, myTra.forward * 30);
+                myLine.SetPosition(1, myTra.localPosition + myTra.forward * 30);
 
                 if (actionDelta >= 3f)
                 {

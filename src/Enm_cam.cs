@@ -91,7 +91,7 @@ public class Enm_cam : MonoBehaviour
             case 1:
                 myTra.rotation = Quaternion.Slerp(myTra.rotation, c, 5 * Time.deltaTime);
                 myLine.SetPosition(0, myTra.localPosition + myTra.forward * 0.5f);
-                myLine.SetPosition(1, myTra.forward * 30);
+                myLine.SetPosition(1, myTra.localPosition + myTra.forward * 30);
                 // Gives state 1 about 1 s (from 2 s to 3 s) to turn before the shot.
                 if (actionDelta >= 3f)
                 {

@@ -128,7 +128,9 @@ public class SecondBossTests : Scene
         Run(1.1f);
         Assert.True(cam.transform.localPosition == new Vector3(3f, 1f, 10f));
         Assert.True(cam.GetComponent<LineRenderer>().GetPosition(1) == GameObject.Find("Player").transform.position);
-        Run(2f);
+        Run(1f);
+        Assert.True(Vector3.Distance(cam.transform.localPosition + cam.transform.forward * 30f, cam.GetComponent<LineRenderer>().GetPosition(1)) < 0.01f);
+        Run(1f);
         Assert.True(cam.transform.GetChild(0).GetComponent<BoxCollider>().enabled);
         Assert.Equal("shot", Camera.main.GetComponent<AudioSource>().oneShots.Last().name);
         Run(3.5f);
