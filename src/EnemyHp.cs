@@ -48,8 +48,8 @@ public class EnemyHp : MonoBehaviour
             Destroy(this.gameObject);
         }
 
-        // The gauge is requested once, on the first frame the 3D view is active.
-        if (IsHpOn == false)
+        // A 3D enemy's gauge is requested once, on the first frame the 3D view is active.
+        if (IsHpOn == false && Is3D == true && UseHpGauge == true)
         {
             if (BattleSystem.Is2Dor3D == false)
             {

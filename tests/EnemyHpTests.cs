@@ -62,13 +62,16 @@ public class EnemyHpTests : Scene
     public void ThreeDEnemyTakesAGaugeOnlyWhenTheViewTurns()
     {
         Build();
+        EnemyHp enemy2D = Enemy(false);
+        Enemy(true).Set("UseHpGauge", false);
         EnemyHp enemy = Enemy(true);
         BattleSystem.Enemy3DCount = 1;
         Run(0.1f);
-        Assert.False(Gauge(0).gameObject.activeSelf);
+        Assert.False(Gauge(1).gameObject.activeSelf);
         BattleSystem.Is2Dor3D = false;
         Run(0.1f);
-        Assert.True(Gauge(0).gameObject.activeSelf);
+        Assert.Equal(enemy2D.transform, Gauge(0).GetComponent<enemyHpGauge>().tagetTra);
+        Assert.Equal(enemy.transform, Gauge(1).GetComponent<enemyHpGauge>().tagetTra);
         enemy.myHp = 0;
         Run(0.1f);
         Assert.Equal(0, BattleSystem.Enemy3DCount);
