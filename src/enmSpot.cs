@@ -24,7 +24,7 @@ public class enmSpot : MonoBehaviour
         deathDelta += Time.deltaTime;
         if (deathDelta >= 2f)
         {
-            Instantiate(copyObject, new Vector3(myTra.localPosition.x, myTra.localPosition.y, 0.25f), Quaternion.identity, parentTra);
+            Instantiate(copyObject, new Vector3(myTra.position.x, myTra.position.y, 0.25f), Quaternion.identity, parentTra);
             // Deactivating stops Update, so only one enemy spawns per activation.
             gameObject.SetActive(false);
         }

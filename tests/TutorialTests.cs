@@ -52,6 +52,7 @@ public class TutorialTests : Scene
         Assert.Equal(1, rush.progressCount);
         Assert.True(message.activeSelf);
         Run(2.2f);
+        Assert.True(rush.transform.GetChild(3).position.x > 40f);
         for (int i = 0; i < 3; i++)
         {
             rush.transform.GetChild(3).GetComponent<EnemyHp>().myHp = 0;
