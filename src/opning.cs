@@ -20,9 +20,9 @@ public class opning : MonoBehaviour
 
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.S))
+        // Once the last pair is shown, further presses do nothing.
+        if (Input.GetKeyDown(KeyCode.S) && cellCount + 1 < cells.Length)
         {
-            // Needs cellCount + 1 < cells.Length, or indexing past the end throws.
             myRenderer.sprite = cells[cellCount];
             yourRenderer.sprite = cells[cellCount + 1];
             cellCount++;

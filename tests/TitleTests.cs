@@ -159,5 +159,11 @@ public class TitleTests : Scene
         Engine.Step(Frame);
         Assert.Equal(cells[1], mine.sprite);
         Assert.Equal(cells[2], yours.sprite);
+        Input.SetKey(KeyCode.S, false);
+        Engine.Step(Frame);
+        Input.SetKey(KeyCode.S, true);
+        Engine.Step(Frame);
+        Assert.Equal(cells[2], yours.sprite);
+        Assert.Empty(Engine.Errors);
     }
 }
