@@ -146,9 +146,10 @@ public class PlayerMove : MonoBehaviour
                             }
                             else
                             {
-                                myRig.AddForce(new Vector3(dashDirection, v) * 240f, ForceMode.Impulse);
-                                // Vertical speed is cleared after the impulse, so a dash does not
+                                // The impulse is horizontal only: it lands at the next physics step,
+                                // after the vertical speed below is cleared, so a dash does not
                                 // carry upward.
+                                myRig.AddForce(new Vector3(dashDirection, 0f) * 240f, ForceMode.Impulse);
                                 myRig.velocity = new Vector2(myRig.velocity.x, 0f);
                             }
                             myMat.SetColor("_MaskColor", Color.gray);
