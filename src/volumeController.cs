@@ -74,8 +74,9 @@ public class volumeController : MonoBehaviour
                 IsDamage = false;
                 filmGrain.intensity.value = 0;
                 chromaticAberration.intensity.value = 0;
-                filmGrain.active = false;
-                chromaticAberration.active = false;
+                // A running krafty ramp still drives them, so they stay on for it.
+                filmGrain.active = IsKrafty;
+                chromaticAberration.active = IsKrafty;
                 mainCam.backgroundColor= Color.black;
             }
         }
@@ -97,17 +98,17 @@ public class volumeController : MonoBehaviour
                 IsKrafty = false;
                 filmGrain.intensity.value = 0;
                 chromaticAberration.intensity.value = 0;
-                filmGrain.active = false;
-                chromaticAberration.active = false;
+                filmGrain.active = IsDamage;
+                chromaticAberration.active = IsDamage;
                 depthOfField.active = false;
                 
             }
         }
         if (IsBloomChange)
         {
-            // The end test reads distortionDelta, not bloomDelta, so the blend finishes when the
-            // distortion timer reaches 1.
-            if (distortionDelta >= 1)
+            // bloomDelta climbs three per second, so the blend finishes in about a third of a
+            // second.
+            if (bloomDelta >= 1)
             {
                 IsBloomChange = false;
                 if (Is3D)
@@ -123,8 +124,6 @@ public class volumeController : MonoBehaviour
             }
             else
             {
-                // bloomDelta climbs three times faster; Lerp clamps at 1, so the blend holds its
-                // end color until the check above passes.
                 bloomDelta += Time.deltaTime * 3;
                 if (Is3D)
                 {

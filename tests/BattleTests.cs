@@ -40,6 +40,8 @@ public class BattleTests : Scene
         Build();
         Assert.Equal(1, BattleSystem.Enemy2DCount);
         Assert.True(BattleSystem.Is2Dor3D);
+        // Past the opening bloom fade, which overrides the intensity while it runs.
+        Run(0.6f);
 
         bat.myHp = 0;
         Run(0.1f);
