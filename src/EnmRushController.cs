@@ -114,8 +114,9 @@ public class EnmRushController : MonoBehaviour
 
 
 
-        // Recorded after the check so only a decrease across frames counts.
-        beforeChildCount = myTra.childCount;
+        // Recorded after the check so only a decrease across frames counts; one removal counts per
+        // frame, and the rest of a larger drop is carried to the next frames.
+        beforeChildCount = Mathf.Max(beforeChildCount - 1, myTra.childCount);
     }
 
     

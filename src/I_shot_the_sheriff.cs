@@ -129,9 +129,12 @@ public class I_shot_the_sheriff : MonoBehaviour
                     myLine.SetPosition(0, player);
                     myLine.SetPosition(1, hit.point);
 
-                    // Each shot adds 1% to the gauge, capped at 1; 50 shots reach the 0.5 needed
-                    // to start special mode.
-                    SpecialDagrass += 0.01f;
+                    // Each shot outside special mode adds 1% to the gauge, capped at 1; 50 shots
+                    // reach the 0.5 needed to start special mode.
+                    if (!IsSpecial)
+                    {
+                        SpecialDagrass += 0.01f;
+                    }
 
                     if (SpecialDagrass >= 1f)
                     {

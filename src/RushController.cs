@@ -55,12 +55,12 @@ public class RushController : MonoBehaviour
                 }
             }
         }
-        // Any drop in child count (a spot destroyed) counts as one progress step, even if several
-        // vanish in one frame.
+        // A drop in child count (a spawned enemy destroyed) counts as one progress step; when
+        // several vanish in one frame, the rest are counted on the next frames.
         if (beforeChildCount > myTra.childCount)
         {
             progressCount++;
         }
-        beforeChildCount = myTra.childCount;
+        beforeChildCount = Mathf.Max(beforeChildCount - 1, myTra.childCount);
     }
 }

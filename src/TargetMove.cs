@@ -57,6 +57,8 @@ public class TargetMove : MonoBehaviour
         passFilter = mainCam.GetComponent<AudioLowPassFilter>();
 
         Cursor.visible = false;
+        // The view flag is static and outlives the scene, so it is reset here.
+        Is2Dor3 = true;
 
     }
 
@@ -72,6 +74,8 @@ public class TargetMove : MonoBehaviour
 
 
         Vector3 mousePos = Input.mousePosition;
+        // Taken at the camera's distance to the z = 0 plane, so it holds in both projections.
+        mousePos.z = -mainCamTrans.position.z;
         mousePos = mainCam.ScreenToWorldPoint(mousePos);
 
         var ray = new Ray(plaPos, (mousePos - plaPos).normalized);
@@ -92,9 +96,12 @@ public class TargetMove : MonoBehaviour
 
                     
                     mySource.PlayOneShot(shotClip,0.5f);
-                    // Each shot adds 0.01, so 50 shots fill half the gauge and make special
-                    // available.
-                    SpecialDagrass += 0.01f;
+                    // Each shot outside special mode adds 0.01, up to a full gauge of 1, so 50
+                    // shots fill half the gauge and make special available.
+                    if (!IsSpecial)
+                    {
+                        SpecialDagrass = Mathf.Clamp(SpecialDagrass + 0.01f, 0f, 1f);
+                    }
                     specialGauge.fillAmount = SpecialDagrass;
 
                     // Colour turns bright at the 0.5 threshold; it is left alone while special
@@ -183,9 +190,11 @@ public class TargetMove : MonoBehaviour
         }
 
 
-        // ChangeDelta is never changed in this class, so the view holds at its current value.
+        // ChangeDelta runs 1 to 0 while Is2Dor3 is set and 0 to 1 otherwise, at three units per
+        // second, as in BattleSystem.
         if (IsDuringChange)
         {
+            ChangeDelta += (Is2Dor3 ? -3f : 3f) * Time.deltaTime;
             mainCam.fieldOfView = Mathf.Lerp(60, 1, ChangeDelta);
             mainCamTrans.position = new Vector3(0,0, -450 / mainCam.fieldOfView);
 
@@ -194,6 +203,7 @@ public class TargetMove : MonoBehaviour
                 mainCam.fieldOfView = Mathf.Lerp(60, 1, ChangeDelta);
                 mainCamTrans.position = new Vector3(0, 0, -450 / mainCam.fieldOfView);
 
+                ChangeDelta = Mathf.Clamp01(ChangeDelta);
                 myRendrer.enabled = true;
                 IsDuringChange = false;
             }
@@ -215,6 +225,7 @@ public class TargetMove : MonoBehaviour
 
         myRendrer.enabled = false;
         mainCam.orthographic = false;
+        Is2Dor3 = !Is2Dor3;
         IsDuringChange = true;
     }
 }

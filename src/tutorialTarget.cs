@@ -34,7 +34,8 @@ public class tutorialTarget : MonoBehaviour
     float ShotDelta;
     float shotwalk_animDelta;
     /// <summary>
-    /// Gauge fill in the range 0 to 1; each shot adds 0.02, so 50 shots take it from empty to full.
+    /// Gauge fill in the range 0 to 1; each shot outside special mode adds 0.02, so 50 shots take it
+    /// from empty to full.
     /// </summary>
     float specialDagrass;
 
@@ -129,8 +130,12 @@ public class tutorialTarget : MonoBehaviour
                     mySource.PlayOneShot(shotClip, 0.5f);
 
                     // A full gauge is 10 units wide and sits at x = 12; at half fill it is 5 units
-                    // wide and at x = 9.5.
-                    specialDagrass += 0.02f;
+                    // wide and at x = 9.5. Shots in special mode add nothing, so the drain empties
+                    // the gauge.
+                    if (IsSpecial == false)
+                    {
+                        specialDagrass += 0.02f;
+                    }
                     specialDagrass = Mathf.Clamp(specialDagrass, 0, 1);
                     special.size = new Vector2(Mathf.Lerp(0f, 10f, specialDagrass), 1);
                     speTra.localPosition = Vector3.Lerp(

@@ -110,6 +110,11 @@ public class AimTests : Scene
         before = Shots();
         Hold(target.transform.position, 0.5f);
         Assert.True(Shots() - before >= 12);
+        // Firing on adds nothing, so the drain ends special mode.
+        Hold(target.transform.position, 2f);
+        before = Shots();
+        Hold(target.transform.position, 0.5f);
+        Assert.InRange(Shots() - before, 2, 3);
 
         cursor.SpecialBreak();
         Assert.Equal(0f, gauge.fillAmount);
@@ -126,7 +131,23 @@ public class AimTests : Scene
         Run(0.1f);
         Hold(target.transform.position, 0.3f);
         Assert.Equal(6, target.myHp);
-        Assert.True(Vector3.Distance(new Vector3(2f, 1f, -7.5f), g.transform.position) < 0.01f);
+        Assert.True(Vector3.Distance(new Vector3(2f, 1f, 0f), g.transform.position) < 0.01f);
+        target.myHp = 100000;
+        Assert.True(SpecialEnds(g, target.gameObject));
+    }
+
+    // Fills half a gauge, starts special mode and fires on: true when shots are back to every
+    // fifth of a second.
+    bool SpecialEnds(GameObject g, GameObject target)
+    {
+        Hold(target.transform.position, 10.3f);
+        Input.SetKey(KeyCode.LeftShift, true);
+        Engine.Step(Frame);
+        Input.SetKey(KeyCode.LeftShift, false);
+        Hold(target.transform.position, 3f);
+        int before = g.GetComponent<AudioSource>().oneShots.Count;
+        Hold(target.transform.position, 0.5f);
+        return g.GetComponent<AudioSource>().oneShots.Count - before <= 3;
     }
 
     [Fact]
@@ -143,5 +164,6 @@ public class AimTests : Scene
         Hold(new Vector3(0f, 0f, 0.25f), 0.3f);
         Assert.Equal(0.4f, special.size.x, 3);
         Assert.Equal(0.5f, g.transform.position.z, 3);
+        Assert.True(SpecialEnds(g, GameObject.Find("target")));
     }
 }

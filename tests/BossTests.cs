@@ -72,6 +72,11 @@ public class BossTests : Scene
         Run(2.2f);
         Assert.Equal(1, Rush.progressCount);
         Assert.Equal(3, BattleSystem.Enemy2DCount);
+        // Two enemies gone in one frame are two steps.
+        rush.transform.GetChild(4).GetComponent<EnemyHp>().myHp = 0;
+        rush.transform.GetChild(5).GetComponent<EnemyHp>().myHp = 0;
+        Run(0.1f);
+        Assert.Equal(3, Rush.progressCount);
 
         Rush.progressCount = 7;
         Run(1.2f);
@@ -116,15 +121,25 @@ public class BossTests : Scene
         oldBoss.enabled = false;
         rush = Stage.Obj("Rush", Vector3.zero);
         EnmRushController old = rush.AddComponent<EnmRushController>().Set("enmSpot", SpotTemplate()).Set("enemys", new[] { BatTemplate() })
-            .Set("enmData", new[] { new Vector4(2f, 1f, 0f, 0f), new Vector4(3f, 1f, 0f, 0f) }).Set("enmProgress", new[] { 0, 7 });
+            .Set("enmData", new[] { new Vector4(2f, 1f, 0f, 0f), new Vector4(-2f, 1f, 0f, 0f), new Vector4(3f, 1f, 0f, 0f) })
+            .Set("enmProgress", new[] { 0, 0, 7 });
         Run(2.2f);
-        Assert.Equal(6, rush.transform.childCount);
-        old.progressCount = 6;
+        Assert.Equal(7, rush.transform.childCount);
+        old.progressCount = 5;
         rush.transform.GetChild(5).GetComponent<EnemyHp>().myHp = 0;
-        Run(0.5f);
+        rush.transform.GetChild(6).GetComponent<EnemyHp>().myHp = 0;
+        Run(0.1f);
         Assert.Equal(7, old.progressCount);
         Assert.False(cursor.GetComponent<SpriteRenderer>().enabled);
         Assert.False(cam.orthographic);
+        // The change ends at field of view 1, and the cursor still follows the mouse.
+        Run(0.4f);
+        Assert.True(cursor.GetComponent<SpriteRenderer>().enabled);
+        Assert.Equal(-450f, cam.transform.position.z, 1);
+        Vector3 mouse = cam.WorldToScreenPoint(new Vector3(1f, 2f, 0f));
+        Input.mousePosition = new Vector3(mouse.x, mouse.y, 0f);
+        Engine.Step(Frame);
+        Assert.True(Vector3.Distance(new Vector3(1f, 2f, 0f), cursor.transform.position) < 0.01f);
         Assert.InRange(oldBoss.moveDelta, 0.4f, 0.6f);
         Run(2f);
         Assert.Equal(6, rush.transform.childCount);
