@@ -136,8 +136,8 @@ public class AimTests : Scene
         Assert.True(SpecialEnds(g, target.gameObject));
     }
 
-    // Fills half a gauge, starts special mode and fires on: true when shots are back to every
-    // fifth of a second.
+    // Fills at least half a gauge, starts special mode and fires on: true when shots are back to
+    // every fifth of a second.
     bool SpecialEnds(GameObject g, GameObject target)
     {
         Hold(target.transform.position, 10.3f);
