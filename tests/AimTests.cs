@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 5: aim and shoot.
+// Aim and shoot.
 public class AimTests : Scene
 {
     Camera cam;

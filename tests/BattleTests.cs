@@ -3,7 +3,7 @@ using UnityEngine.Rendering;
 using UnityEngine.Rendering.Universal;
 using Xunit;
 
-// Job 7: view switch and effects.
+// View switch and effects.
 public class BattleTests : Scene
 {
     Camera cam;

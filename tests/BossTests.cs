@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 11: the first boss and its rush.
+// The first boss and its rush.
 public class BossTests : Scene
 {
     GameObject rush;

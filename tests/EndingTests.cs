@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 15: the ending and the links between scenes.
+// The ending and the links between scenes.
 public class EndingTests : Scene
 {
     static readonly Sprite[] Cells = { new Sprite("c0"), new Sprite("c1"), new Sprite("c2") };

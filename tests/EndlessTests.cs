@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 14: endless mode.
+// Endless mode.
 public class EndlessTests : Scene
 {
     EndlessSystem endless;

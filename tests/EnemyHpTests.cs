@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 6: enemy hit points and their gauges.
+// Enemy hit points and their gauges.
 public class EnemyHpTests : Scene
 {
     ObjectPool pool;

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 13: hearts, game over and the scene loads behind them.
+// Hearts, game over and the scene loads behind them.
 public class HeartsTests : Scene
 {
     SomebodyToLove hearts;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 4: the player.
+// The player.
 public class PlayerTests : Scene
 {
     PlayerMove player;

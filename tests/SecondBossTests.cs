@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 12: the second boss.
+// The second boss.
 public class SecondBossTests : Scene
 {
     static readonly Material[] Mats = { new Material("aim"), new Material("shot") };

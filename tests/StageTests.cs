@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Job 8: stage flow, on the example's stage 0.
+// Stage flow, on the example's stage 0.
 public class StageTests : Scene
 {
     FrameSystem frame;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 10: the 3D enemies.
+// The 3D enemies.
 public class ThreeDEnemyTests : Scene
 {
     Transform player;

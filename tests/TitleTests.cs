@@ -4,7 +4,7 @@ using UnityEngine.Rendering.Universal;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Job 1: the title, and job 2: the opening.
+// The title, and the opening.
 public class TitleTests : Scene
 {
     StartController title;

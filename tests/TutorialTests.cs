@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Job 3: the tutorial.
+// The tutorial.
 public class TutorialTests : Scene
 {
     Camera cam;

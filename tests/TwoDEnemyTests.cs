@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 9: the 2D enemies.
+// The 2D enemies.
 public class TwoDEnemyTests : Scene
 {
     Transform player;
