@@ -12,8 +12,8 @@ public class Both_Cam : MonoBehaviour
     private Transform hitTra;
     private LineRenderer myLine;
     
-    private Vector3 a;
-    private Vector3 b;
+    private Vector3 savedPlayerPos;
+    private Vector3 playerMove;
     [SerializeField]
     private AudioClip shotClip;
     [SerializeField]
@@ -22,7 +22,7 @@ public class Both_Cam : MonoBehaviour
     private Material[] materials = new Material[2];
     public Vector4 InfoAboutMine;
 
-    private Quaternion c;
+    private Quaternion aimRotation;
     private bool first_time = true;
     private BoxCollider myCollider;
     private float actionDelta = 0f;
@@ -30,7 +30,7 @@ public class Both_Cam : MonoBehaviour
     private bool IsplayerSaved = false;
     private float firstMove = 0;
     private AudioSource mainSource;
-    private int tobiRoppou = 0;
+    private int state = 0;
     // Start is called before the first frame update
     void Start()
     {
@@ -62,7 +62,7 @@ public class Both_Cam : MonoBehaviour
             }
         }
         // States: 0 tracks the player, 1 turns toward the locked aim, 2 fires the beam.
-        switch (tobiRoppou)
+        switch (state)
         {
             case 0:
                 if (first_time)
@@ -80,12 +80,12 @@ public class Both_Cam : MonoBehaviour
 
                 if (actionDelta >= 2f)
                 {
-                    // b is the player's motion since the 1.5 second sample. Adding it 0, 1 or 2
-                    // times (the int range excludes 3) leads the shot by that many steps.
-                    b = (plaTra.position - a);
-                    c = Quaternion.LookRotation(plaTra.position + b * Random.Range(0,3) - myTra.localPosition);
+                    // playerMove is the player's motion since the 1.5 second sample. Adding it 0, 1
+                    // or 2 times (the int range excludes 3) leads the shot by that many steps.
+                    playerMove = (plaTra.position - savedPlayerPos);
+                    aimRotation = Quaternion.LookRotation(plaTra.position + playerMove * Random.Range(0,3) - myTra.localPosition);
                     myLine.SetPosition(0, myTra.localPosition + myTra.forward * 0.5f);
-                    tobiRoppou++;
+                    state++;
 
                     mainSource.PlayOneShot(aimClip);
                     myLine.startColor = Color.red;
@@ -94,20 +94,20 @@ public class Both_Cam : MonoBehaviour
                 else if (actionDelta >= 1.5f && !IsplayerSaved)
                 {
                     IsplayerSaved = true;
-                    a = plaTra.position;
+                    savedPlayerPos = plaTra.position;
                 }
                 break;
 
             case 1:
                 // Turns toward the aim for one second before firing, giving the player time to
                 // dodge.
-                myTra.rotation = Quaternion.Slerp(myTra.rotation, c, 5 * Time.deltaTime);
+                myTra.rotation = Quaternion.Slerp(myTra.rotation, aimRotation, 5 * Time.deltaTime);
                 myLine.SetPosition(0, myTra.localPosition + myTra.forward * 0.5f);
                 myLine.SetPosition(1, myTra.localPosition + myTra.forward * 30);
 
                 if (actionDelta >= 3f)
                 {
-                    tobiRoppou++;
+                    state++;
                 }
                 break;
 
@@ -127,9 +127,9 @@ public class Both_Cam : MonoBehaviour
 
                 // The beam narrows from width 1 to 0 in 0.2 seconds, and the hit collider stays on
                 // until 0.3.
-                var W = Mathf.Lerp(1f, 0f, shotDelta * 5f);
-                myLine.startWidth = W;
-                myLine.endWidth = W;
+                var width = Mathf.Lerp(1f, 0f, shotDelta * 5f);
+                myLine.startWidth = width;
+                myLine.endWidth = width;
 
                 if (shotDelta >= 0.3f)
                 {
@@ -140,7 +140,7 @@ public class Both_Cam : MonoBehaviour
                     {
                         shotDelta = 0f;
                         myCollider.enabled = false;
-                        tobiRoppou = 0;
+                        state = 0;
                         actionDelta = 0;
                         IsplayerSaved = false;
                         myLine.startColor = Color.yellow;

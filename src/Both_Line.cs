@@ -110,9 +110,9 @@ public class Both_Line : MonoBehaviour
             }
 
             // The beam narrows from width 0.8 to 0 over 0.2 seconds after firing.
-            float W = Mathf.Lerp(0.8f, 0f, (shot_delta - 0.7f) * 5f);
-            myLine.startWidth = W;
-            myLine.endWidth = W;
+            float width = Mathf.Lerp(0.8f, 0f, (shot_delta - 0.7f) * 5f);
+            myLine.startWidth = width;
+            myLine.endWidth = width;
         }
         shot_delta += Time.deltaTime;
         if (shot_delta >= 1)

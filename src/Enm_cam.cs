@@ -11,10 +11,10 @@ public class Enm_cam : MonoBehaviour
     Transform childTra;
     Transform hitTra;
     LineRenderer myLine;
-    Vector3 a;
-    Vector3 b;
+    Vector3 savedPlayerPos;
+    Vector3 playerMove;
 
-    Quaternion c;
+    Quaternion aimRotation;
 
     BoxCollider myCollider;
 
@@ -29,7 +29,7 @@ public class Enm_cam : MonoBehaviour
     float actionDelta = 0;
     float shotDelta = 0;
 
-    int tobiRoppou = 0;
+    int state = 0;
 
     /// <summary>
     /// first_time is a one-shot flag: state 0 sets the aiming look and clears it, and state 2 sets
@@ -55,7 +55,7 @@ public class Enm_cam : MonoBehaviour
 
     void Update()
     {
-        switch (tobiRoppou)
+        switch (state)
         {
             case 0:
                 if (first_time)
@@ -71,31 +71,31 @@ public class Enm_cam : MonoBehaviour
                 myLine.SetPosition(1, plaTra.position);
                 if (actionDelta >= 2f)
                 {
-                    b = plaTra.position - a;
-                    // b is how far the player moved between 1.5 s and 2 s, and Random.Range(0,3)
-                    // returns 0, 1 or 2. Example: a move of 1 unit to the right means aiming 0, 1
-                    // or 2 units ahead of the player.
-                    c = Quaternion.LookRotation(plaTra.position + b * Random.Range(0, 3) - myTra.localPosition);
+                    playerMove = plaTra.position - savedPlayerPos;
+                    // playerMove is how far the player moved between 1.5 s and 2 s, and
+                    // Random.Range(0,3) returns 0, 1 or 2. Example: a move of 1 unit to the right
+                    // means aiming 0, 1 or 2 units ahead of the player.
+                    aimRotation = Quaternion.LookRotation(plaTra.position + playerMove * Random.Range(0, 3) - myTra.localPosition);
                     myLine.SetPosition(0, myTra.localPosition + myTra.forward * 0.5f);
-                    tobiRoppou++;
+                    state++;
                     myLine.startColor = Color.red;
                     myLine.endColor = Color.red;
                 }
                 else if(actionDelta >= 1.5f && !IsplayerSaved)
                 {
                     IsplayerSaved = true;
-                    a = plaTra.position;
+                    savedPlayerPos = plaTra.position;
                     
                 }
                 break;
             case 1:
-                myTra.rotation = Quaternion.Slerp(myTra.rotation, c, 5 * Time.deltaTime);
+                myTra.rotation = Quaternion.Slerp(myTra.rotation, aimRotation, 5 * Time.deltaTime);
                 myLine.SetPosition(0, myTra.localPosition + myTra.forward * 0.5f);
                 myLine.SetPosition(1, myTra.localPosition + myTra.forward * 30);
                 // Gives state 1 about 1 s (from 2 s to 3 s) to turn before the shot.
                 if (actionDelta >= 3f)
                 {
-                    tobiRoppou++;
+                    state++;
                 }
                 break;
             case 2:
@@ -114,12 +114,12 @@ public class Enm_cam : MonoBehaviour
 
                         if (Physics.Raycast(new Ray((myTra.localPosition), myTra.forward), out hit, 30f, 1 << 4))
                         {
-                            Vector3 a = new Vector3(hit.point.x, hit.point.y, 0.25f);
-                            Vector3 b = new Vector3(myTra.localPosition.x, myTra.localPosition.y, 0.25f);
-                            hitTra.position = (a + b) * 0.5f;
-                            hitTra.rotation = Quaternion.LookRotation(Vector3.forward, (a - b).normalized);
-                            float c = Vector3.Distance(a, b);
-                            myCollider.size = new Vector3(0.1f, c, 0.5f);
+                            Vector3 hitPos = new Vector3(hit.point.x, hit.point.y, 0.25f);
+                            Vector3 dronePos = new Vector3(myTra.localPosition.x, myTra.localPosition.y, 0.25f);
+                            hitTra.position = (hitPos + dronePos) * 0.5f;
+                            hitTra.rotation = Quaternion.LookRotation(Vector3.forward, (hitPos - dronePos).normalized);
+                            float length = Vector3.Distance(hitPos, dronePos);
+                            myCollider.size = new Vector3(0.1f, length, 0.5f);
                         }
 
                     }
@@ -142,7 +142,7 @@ public class Enm_cam : MonoBehaviour
                 {
                     shotDelta = 0;
                     myCollider.enabled = false;
-                    tobiRoppou = 0;
+                    state = 0;
                     actionDelta = 0;
                     IsplayerSaved = false;
                     myLine.startColor = Color.yellow;
