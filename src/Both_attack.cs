@@ -21,7 +21,7 @@ public class Both_attack : MonoBehaviour
     AudioClip aimClip;
 
     /// <summary>
-    /// Holds up to 15 drones; Camera_Camera_Camera writes slot i, so it must be called with a count
+    /// Holds up to 15 drones; SpawnDrones writes slot i, so it must be called with a count
     /// of at most 15 (the calls here use 5, 10 and 15).
     /// </summary>
     GameObject[] Cameras = new GameObject[15];
@@ -35,10 +35,11 @@ public class Both_attack : MonoBehaviour
     float AttackSpan;
 
     /// <summary>
-    /// Con02 counts repeats inside a state, and states 3 and 7 also use it to pick the drone count.
+    /// repeatCount counts repeats inside a state, and states 3 and 7 also use it to pick the drone
+    /// count.
     /// </summary>
     int Condition;
-    int Con02;
+    int repeatCount;
 
     List<GameObject> lasers = new List<GameObject>();
     List<Both_Line> lasers_line = new List<Both_Line>();
@@ -74,16 +75,16 @@ public class Both_attack : MonoBehaviour
             AttackDelta += Time.deltaTime;
 
             // State flow: 0 runs once and leads to a loop between 1 and 2 (two horizontal sweeps,
-            // then two vertical). Crystal(0) enters the loop 3→5→6→7→3, and Crystal(1) enters
-            // 9→10→11→12→13→9. The_Perfect_Kiss enters 4 or 8, which repeat on their own.
-            // AttackSpan starts at 0, so the first Rash fires on the first frame.
+            // then two vertical). StartLoop(0) enters the loop 3→5→6→7→3, and StartLoop(1)
+            // enters 9→10→11→12→13→9. StartAimedPhase enters 4 or 8, which repeat on their own.
+            // AttackSpan starts at 0, so the first LaserRush fires on the first frame.
             switch (Condition)
             {
                 case 0:
 
                     if (AttackDelta >= AttackSpan)
                     {
-                        StartCoroutine("Rash");
+                        StartCoroutine("LaserRush");
                         Condition = 1;
 
                         AttackDelta = 0;
@@ -96,18 +97,18 @@ public class Both_attack : MonoBehaviour
 
                     if (AttackDelta >= AttackSpan)
                     {
-                        // Con02 goes 0 then 1, so the two shots cover the upper rows first and
-                        // then the lower ones.
-                        Laser2D_easy_Horizontal(Con02);
+                        // repeatCount goes 0 then 1, so the two shots cover the upper rows first
+                        // and then the lower ones.
+                        Laser2D_easy_Horizontal(repeatCount);
 
-                        Con02++;
+                        repeatCount++;
                         AttackDelta = 0;
                         AttackSpan = 2.5f;
 
-                        if (Con02 >= 2)
+                        if (repeatCount >= 2)
                         {
                             Condition++;
-                            Con02 = 0;
+                            repeatCount = 0;
                         }
                     }
 
@@ -117,16 +118,16 @@ public class Both_attack : MonoBehaviour
 
                     if (AttackDelta >= AttackSpan)
                     {
-                        Laser2D_easy_Vertical(Con02);
+                        Laser2D_easy_Vertical(repeatCount);
 
-                        Con02++;
+                        repeatCount++;
                         AttackDelta = 0;
                         AttackSpan = 2.5f;
 
-                        if (Con02 >= 2)
+                        if (repeatCount >= 2)
                         {
                             Condition = 1;
-                            Con02 = 0;
+                            repeatCount = 0;
                         }
                     }
 
@@ -135,22 +136,22 @@ public class Both_attack : MonoBehaviour
                 
                 case 3:
                     
-                    // Con02 is 0 only on the first pass after Crystal(0), which gives 5 drones.
-                    // Case 7 sets it to 1, so every later pass gives 10.
+                    // repeatCount is 0 only on the first pass after StartLoop(0), which gives 5
+                    // drones. Case 7 sets it to 1, so every later pass gives 10.
                     if (AttackDelta >= AttackSpan)
                     {
                         Condition = 5;
                         AttackDelta = 0;
-                        if (Con02 == 0)
+                        if (repeatCount == 0)
                         {
                             AttackSpan = 3.2f;
-                            StartCoroutine("Camera_Camera_Camera", 5);
+                            StartCoroutine("SpawnDrones", 5);
                             
                         }
-                        else if (Con02 == 1)
+                        else if (repeatCount == 1)
                         {
                             AttackSpan = 4;
-                            StartCoroutine("Camera_Camera_Camera", 10);
+                            StartCoroutine("SpawnDrones", 10);
                         }
                         
                     }
@@ -159,11 +160,11 @@ public class Both_attack : MonoBehaviour
 
                 case 4:
 
-                    // AttackSpan keeps the value 1 set by The_Perfect_Kiss, so one aimed shot
+                    // AttackSpan keeps the value 1 set by StartAimedPhase, so one aimed shot
                     // fires each second until the state changes.
                     if (AttackDelta >= AttackSpan)
                     {
-                        I_know_You_know(0);
+                        AimedLasers(0);
 
                         AttackDelta = 0;
                     }
@@ -201,7 +202,7 @@ public class Both_attack : MonoBehaviour
                         AttackDelta = 0;
                         AttackSpan = 3;
                         Condition = 3;
-                        Con02 = 1;
+                        repeatCount = 1;
                         StartCoroutine("Twice_Horizontal", Random.Range(0,2));
 
                         
@@ -212,7 +213,7 @@ public class Both_attack : MonoBehaviour
 
                     if (AttackDelta >= AttackSpan)
                     {
-                        I_know_You_know(1);
+                        AimedLasers(1);
 
                         AttackDelta = 0;
                     }
@@ -222,18 +223,18 @@ public class Both_attack : MonoBehaviour
 
                 case 9:
 
-                    // Fires two Rash bursts 2 s apart, then moves on to state 10.
+                    // Fires two LaserRush bursts 2 s apart, then moves on to state 10.
                     if (AttackDelta >= AttackSpan)
                     {
-                        StartCoroutine("Rash");
+                        StartCoroutine("LaserRush");
 
-                        Con02++;
+                        repeatCount++;
                         AttackSpan = 2;
-                        if (Con02 == 2)
+                        if (repeatCount == 2)
                         {
 
                             Condition = 10;
-                            Con02 = 0;
+                            repeatCount = 0;
                             AttackSpan = 2;
                         }
 
@@ -260,7 +261,7 @@ public class Both_attack : MonoBehaviour
                     if (AttackDelta >= AttackSpan)
                     {
                         
-                        StartCoroutine("Camera_Camera_Camera", 5);
+                        StartCoroutine("SpawnDrones", 5);
 
                         Condition = 12;
                         
@@ -283,7 +284,7 @@ public class Both_attack : MonoBehaviour
                 case 13:
                     if (AttackDelta >= AttackSpan)
                     {
-                        StartCoroutine("Camera_Camera_Camera",15);
+                        StartCoroutine("SpawnDrones",15);
                         
                         Condition = 9;
                         AttackDelta = 0;
@@ -301,26 +302,26 @@ public class Both_attack : MonoBehaviour
     }
 
     //以下コルーチン
-    IEnumerator Camera_Camera_Camera(int Dagrass)
+    IEnumerator SpawnDrones(int droneCount)
     {
-        // Arule runs 1,2,3,4,0, so the first component is 10 - Arule*5, giving 5,0,-5,-10,10. The
+        // column runs 1,2,3,4,0, so the first component is 10 - column*5, giving 5,0,-5,-10,10. The
         // second is 2*(i/5) with integer division, so every five drones start a new row. Example:
         // i=4 gives (10,0); i=5 gives (5,2).
-        int Arule = 0;
+        int column = 0;
         
-        for(int i = 0; i < Dagrass; i++)
+        for(int i = 0; i < droneCount; i++)
         {
             
             // The drone is not parented, so it stays in place when the boss moves.
-            GameObject c = Instantiate(Camera_hacked,myTra.localPosition, Quaternion.identity);
-            Cameras[i] = c;
+            GameObject drone = Instantiate(Camera_hacked,myTra.localPosition, Quaternion.identity);
+            Cameras[i] = drone;
             
-            Arule++;
-            if(Arule == 5)
+            column++;
+            if(column == 5)
             {
-                Arule = 0;
+                column = 0;
             }
-            c.transform.GetChild(0).GetComponent<Both_Cam>().InfoAboutMine = new Vector4(10 - Arule * 5, 1 * 2 * (i/5), -1.5f, 1);
+            drone.transform.GetChild(0).GetComponent<Both_Cam>().InfoAboutMine = new Vector4(10 - column * 5, 2 * (i / 5), -1.5f, 1);
             yield return new WaitForSeconds(0.1f);
         }
     }
@@ -329,23 +330,23 @@ public class Both_attack : MonoBehaviour
     /// presets is picked for the whole burst, and then each laser randomly uses that preset or the
     /// fixed (-6.4, 6.4) one.
     /// </summary>
-    IEnumerator Rash()
+    IEnumerator LaserRush()
     {
-        float ActiveRotation;
-        float ActivePosition;
+        float rangeStart;
+        float rangeEnd;
 
         int ActiveCount = 0;
 
         
         if (Random.Range(0,2) == 0)
         {
-            ActiveRotation = 3.4f;
-            ActivePosition = -1.5f;
+            rangeStart = 3.4f;
+            rangeEnd = -1.5f;
         }
         else
         {
-            ActiveRotation = 2;
-            ActivePosition = -2.8f;
+            rangeStart = 2;
+            rangeEnd = -2.8f;
         }
         for (int i = 0; i < MaxLasers; i++)
         {
@@ -355,7 +356,7 @@ public class Both_attack : MonoBehaviour
             {
                 if (Random.Range(0,2) == 0)
                 {
-                    lasers_line[i].Details = new Vector4(ActiveRotation, ActivePosition, 0.8f, 0.5f);
+                    lasers_line[i].Details = new Vector4(rangeStart, rangeEnd, 0.8f, 0.5f);
                     lasers_line[i].UseRandam = new Vector4(1, 0, 0, 1);
                 }
                 else
@@ -388,7 +389,7 @@ public class Both_attack : MonoBehaviour
     /// turns off every active laser and destroys every drone slot. Coroutines that are running are
     /// not stopped.
     /// </summary>
-    public void The_Perfect_Kiss(int progress)
+    public void StartAimedPhase(int progress)
     {
         if (progress == 0)
         {
@@ -401,7 +402,7 @@ public class Both_attack : MonoBehaviour
             Condition = 8;
         }
 
-        Con02 = 0;
+        repeatCount = 0;
         AttackDelta = 0;
         for (int i = 0; i < MaxLasers; i++)
         {
@@ -410,7 +411,7 @@ public class Both_attack : MonoBehaviour
                 lasers[i].SetActive(false);
             }
         }
-        for(int i= 0; i < 15;i++)
+        for(int i= 0; i < Cameras.Length;i++)
         {
             Destroy(Cameras[i]);
         }
@@ -419,7 +420,7 @@ public class Both_attack : MonoBehaviour
     /// Switches to a loop (0 leads to state 3, 1 to state 9). Any other value resets the timers and
     /// lasers but leaves Condition as it is. Drones are not destroyed here.
     /// </summary>
-    public void Crystal(int progress)
+    public void StartLoop(int progress)
     {
         if (progress == 0)
         {
@@ -432,7 +433,7 @@ public class Both_attack : MonoBehaviour
             AttackSpan = 1.5f;
         }
 
-        Con02 = 0;
+        repeatCount = 0;
         AttackDelta = 0;
         for (int i = 0; i < MaxLasers; i++)
         {
@@ -483,7 +484,7 @@ public class Both_attack : MonoBehaviour
     /// picked at random. Any other value fires two lasers, the first with the player's x and the
     /// second with the player's y, with the third component 0.15 instead of 1.
     /// </summary>
-    void I_know_You_know(int which)
+    void AimedLasers(int which)
     {
         int ActiveCount = 0;
 
@@ -493,10 +494,10 @@ public class Both_attack : MonoBehaviour
             {
                 // A value is drawn on every pass of the loop, but only the first inactive laser
                 // uses it.
-                int a = Random.Range(0, 2);
+                int side = Random.Range(0, 2);
                 if (!lasers[i].activeSelf)
                 {
-                    if (a == 0)
+                    if (side == 0)
                     {
                         lasers_line[i].Details = new Vector4(playerTra.localPosition.x, 0, 1 ,0.5f);
                         lasers_line[i].UseRandam = new Vector4(0, 0, 1, 1);
@@ -548,22 +549,22 @@ public class Both_attack : MonoBehaviour
     }
 
     /// <summary>
-    /// which 0 uses c = 0..9, so the first component runs -6.8, -6.1 … -0.5. which 1 uses c =
-    /// 10..19, so it runs 0.2 … 6.5. Each call takes up to 10 lasers from the shared pool.
+    /// which 0 uses lane = 0..9, so the first component runs -6.8, -6.1 … -0.5. which 1 uses
+    /// lane = 10..19, so it runs 0.2 … 6.5. Each call takes up to 10 lasers from the shared pool.
     /// </summary>
     void Laser2D_easy_Vertical(int which) 
     {
-        int c;
-        int d;
+        int lane;
+        int skippedLanes;
         if (which == 0)
         {
-            c = 0;
-            d = 10;
+            lane = 0;
+            skippedLanes = 10;
         }
         else
         {
-            c = 10;
-            d = 0;
+            lane = 10;
+            skippedLanes = 0;
         }
 
         mySource.PlayOneShot(aimClip);
@@ -575,11 +576,11 @@ public class Both_attack : MonoBehaviour
             if (!lasers[i].activeSelf)
             {
                 
-                lasers_line[i].Details = new Vector4(c * 0.7f - 6.8f, 0, 0.15f, 0.5f);
+                lasers_line[i].Details = new Vector4(lane * 0.7f - 6.8f, 0, 0.15f, 0.5f);
                 lasers_line[i].UseRandam = new Vector4(0, 0, 1, 1);
                 lasers[i].SetActive(true);
-                c++;
-                if (c == 20 - d )
+                lane++;
+                if (lane == 20 - skippedLanes )
                 {
                     break;
                 }
@@ -591,22 +592,22 @@ public class Both_attack : MonoBehaviour
     }
 
     /// <summary>
-    /// which 0 uses c = 0..4, so the second component runs 3.7, 3.0 … 0.9. which 1 uses c = 5..9,
-    /// so it runs 0.2 … -2.6.
+    /// which 0 uses lane = 0..4, so the second component runs 3.7, 3.0 … 0.9. which 1 uses
+    /// lane = 5..9, so it runs 0.2 … -2.6.
     /// </summary>
     void Laser2D_easy_Horizontal(int which)
     {
-        int c;
-        int d;
+        int lane;
+        int skippedLanes;
         if (which == 0)
         {
-            c = 0;
-            d = 5;
+            lane = 0;
+            skippedLanes = 5;
         }
         else
         {
-            c = 5;
-            d = 0;
+            lane = 5;
+            skippedLanes = 0;
         }
 
         mySource.PlayOneShot(aimClip);
@@ -617,11 +618,11 @@ public class Both_attack : MonoBehaviour
 
             if (!lasers[i].activeSelf)
             {
-                lasers_line[i].Details = new Vector4(0, 3.7f - c * 0.7f , 0.2f, 0.5f);
+                lasers_line[i].Details = new Vector4(0, 3.7f - lane * 0.7f , 0.2f, 0.5f);
                 lasers_line[i].UseRandam = new Vector4(0, 0, 0, 1);
                 lasers[i].SetActive(true);
-                c++;
-                if (c == 10 - d)
+                lane++;
+                if (lane == 10 - skippedLanes)
                 {
                     break;
                 }

@@ -23,15 +23,15 @@ public class both : MonoBehaviour
         while (beforeProgress < progress)
         {
             beforeProgress++;
-            // The first two losses enter the two loops (Crystal 0 and 1); each later one enters the
-            // aimed phase, state 4 for the third and state 8 after it.
+            // The first two losses enter the two loops (StartLoop 0 and 1); each later one enters
+            // the aimed phase, state 4 for the third and state 8 after it.
             if (beforeProgress <= 2)
             {
-                both_attack.Crystal(beforeProgress - 1);
+                both_attack.StartLoop(beforeProgress - 1);
             }
             else
             {
-                both_attack.The_Perfect_Kiss(beforeProgress - 3);
+                both_attack.StartAimedPhase(beforeProgress - 3);
             }
         }
     }
