@@ -42,10 +42,10 @@ public class EnmElecBat : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        float a = Mathf.Sin(Time.time * 8);
+        float sin = Mathf.Sin(Time.time * 8);
         // The offset is added every frame and is not scaled by deltaTime, so how large the bob
         // looks depends on frame rate.
-        Vector3 SinVec = new Vector3(0, a/60, 0);
+        Vector3 SinVec = new Vector3(0, sin/60, 0);
         
 
         myTra.localPosition = Vector3.MoveTowards(myTra.localPosition, plaTra.position, Time.deltaTime * speed) + SinVec;

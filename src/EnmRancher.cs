@@ -8,7 +8,7 @@ public class EnmRancher : MonoBehaviour
 {
     [SerializeField]
     GameObject ballet;
-    GameObject rancher;
+    GameObject bullet;
 
     Transform myTra;
     Transform plaTra;
@@ -19,7 +19,7 @@ public class EnmRancher : MonoBehaviour
         myTra = transform;
         BattleSystem.Enemy3DCount++;
         plaTra = GameObject.FindGameObjectWithTag("Player").transform;
-        rancher = Instantiate(ballet, myTra.position, new Quaternion(0,1,0,0));
+        bullet = Instantiate(ballet, myTra.position, new Quaternion(0,1,0,0));
         delta += Random.Range(0f, 3f);
     }
 
@@ -30,7 +30,7 @@ public class EnmRancher : MonoBehaviour
         if(delta >= 4.5f)
         {
             delta = 0;
-            rancher.SetActive(true);
+            bullet.SetActive(true);
         }
         myTra.LookAt(plaTra);
 
@@ -38,6 +38,6 @@ public class EnmRancher : MonoBehaviour
     private void OnDestroy()
     {
         // The bullet has no parent, so it has to be destroyed along with the turret.
-        Destroy(rancher);
+        Destroy(bullet);
     }
 }

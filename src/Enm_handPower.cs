@@ -22,9 +22,9 @@ public class Enm_handPower : MonoBehaviour
     /// <summary>
     /// Starting at -2 plus 0–2 delays the first shot by 0.4–2.4 s.
     /// </summary>
-    float LookDelta = -2;
+    float shotDelta = -2;
 
-    bool IsOk = false;
+    bool IsFired = false;
     // Start is called before the first frame update
     void Start()
     {
@@ -35,14 +35,14 @@ public class Enm_handPower : MonoBehaviour
         main_rightwing = myTra.GetChild(1);
         rightwing = myTra.GetChild(2);
         plaTra = GameObject.FindGameObjectWithTag("Player").transform;
-        for (int i = 0; i < 2; i++)
+        for (int i = 0; i < chirdren.Length; i++)
         {
-            GameObject c = Instantiate(ballet, myTra);
-            c.transform.localScale = Vector3.one * 0.5f;
-            chirdren[i] = c;
+            GameObject bullet = Instantiate(ballet, myTra);
+            bullet.transform.localScale = Vector3.one * 0.5f;
+            chirdren[i] = bullet;
         }
 
-        LookDelta += Random.value * 2;
+        shotDelta += Random.value * 2;
         
     }
 
@@ -61,23 +61,23 @@ public class Enm_handPower : MonoBehaviour
         main_leftwing.localRotation = Quaternion.AngleAxis(-60 + SinTime * 20, Vector3.forward);
         main_rightwing.localRotation = Quaternion.AngleAxis(60 + SinTime * (-20), Vector3.forward);
 
-        LookDelta += Time.deltaTime;
-        if (LookDelta >= 0.4f)
+        shotDelta += Time.deltaTime;
+        if (shotDelta >= 0.4f)
         {
-            for (int i = 0; i < 2;i++)
+            for (int i = 0; i < chirdren.Length;i++)
             {
-                // IsOk lets only one bullet start in each 0.4 s tick.
-                if ( !IsOk &&  !chirdren[i].activeInHierarchy)
+                // IsFired lets only one bullet start in each 0.4 s tick.
+                if ( !IsFired &&  !chirdren[i].activeInHierarchy)
                 {
                     chirdren[i].transform.localPosition = Vector3.zero;
                     chirdren[i].SetActive(true);
-                    IsOk = true;
+                    IsFired = true;
                 }
             }
 
-            IsOk = false;
+            IsFired = false;
             // Subtracting keeps the leftover time, so the tick stays at 0.4 s on average.
-            LookDelta -= 0.4f;
+            shotDelta -= 0.4f;
 
 
         }

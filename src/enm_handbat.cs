@@ -19,13 +19,13 @@ public class enm_handbat : MonoBehaviour
     }
     private void Update()
     {
-        float   s           =Mathf.Sin(Time.time*8);
-        Vector3 i           =new Vector3(0,s/60,0);
+        float   sin         =Mathf.Sin(Time.time*8);
+        Vector3 bob         =new Vector3(0,sin/60,0);
         // The bob is added every frame on top of the move, so it accumulates rather than
         // oscillating about a fixed path.
-        myTra.position      =Vector3.MoveTowards(myTra.position,plaTra.position,Time.deltaTime*speed)+i;
+        myTra.position      =Vector3.MoveTowards(myTra.position,plaTra.position,Time.deltaTime*speed)+bob;
         // Mirrored wings: left swings -80 to -40 degrees, right 40 to 80.
-        lefiwing.localRotation      =Quaternion.AngleAxis(-60+(s*20),Vector3.forward);
-        rightwing.localRotation     =Quaternion.AngleAxis( 60+(s*-20),Vector3.forward);
+        lefiwing.localRotation      =Quaternion.AngleAxis(-60+(sin*20),Vector3.forward);
+        rightwing.localRotation     =Quaternion.AngleAxis( 60+(sin*-20),Vector3.forward);
     }
 }

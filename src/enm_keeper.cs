@@ -12,7 +12,7 @@ public class enm_keeper : MonoBehaviour
     /// </summary>
     float harfPI = 1.5707964f;
     float attack_delta;
-    float b = 2f;
+    float moveScale = 2f;
 
     CapsuleCollider myCollider;
     EnemyHp enemyHp;
@@ -51,7 +51,7 @@ public class enm_keeper : MonoBehaviour
             else
             {
                 attack_delta = 0f;
-                b = 2f;
+                moveScale = 2f;
                 IsAttack = true;
             }
         }
@@ -62,9 +62,9 @@ public class enm_keeper : MonoBehaviour
 
             if (attack_delta >= 1f)
             {
-                // Past the peak, moveSpeed is still negative and b is negative, so a small
+                // Past the peak, moveSpeed is still negative and moveScale is negative, so a small
                 // backing-off becomes a fast lunge toward where it faces.
-                b = -20f;
+                moveScale = -20f;
             }
             if (attack_delta >= 2f)
             {
@@ -72,10 +72,10 @@ public class enm_keeper : MonoBehaviour
             }
 
             // Sin runs 0 to 1 and back to 0 over attack_delta 0 to 2; negated, it backs away while
-            // b is 2.
+            // moveScale is 2.
             float moveSpeed = -Mathf.Sin(attack_delta * harfPI);
 
-            parentTra.position += myTra.forward * Time.deltaTime * moveSpeed * b;
+            parentTra.position += myTra.forward * Time.deltaTime * moveSpeed * moveScale;
         }
 
         // The HP gauge and collider switch on once, the first frame the game is in 3D mode.

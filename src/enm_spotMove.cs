@@ -16,9 +16,9 @@ public class enm_spotMove : MonoBehaviour
     LineRenderer myLine;
     Transform myTra, headTra;
 
-    float LookDelta = -2;
+    float shotDelta = -2;
 
-    bool IsOk;
+    bool IsFired;
 
     void Start()
     {
@@ -29,11 +29,10 @@ public class enm_spotMove : MonoBehaviour
         enemyHp = GetComponent<EnemyHp>();
         shotSource = Camera.main.GetComponent<AudioSource>();
 
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < chirdren.Length; i++)
         {
             // Parented to this enemy, so localPosition zero later puts a shot back at its center.
-            GameObject bv = Instantiate(Ballet, myTra.position, Quaternion.identity, myTra);
-            chirdren[i] = bv;
+            chirdren[i] = Instantiate(Ballet, myTra.position, Quaternion.identity, myTra);
         }
 
         Vector3 direction = Vector3.zero;
@@ -41,8 +40,8 @@ public class enm_spotMove : MonoBehaviour
         // relies on.
         float[] distante = new float[4];
 
-        float later = 0f;
-        int distanteIndex = 0;
+        float nearest = 0f;
+        int nearestIndex = 0;
 
         for (int i = 0; i < 4; i++)
         {
@@ -87,24 +86,24 @@ public class enm_spotMove : MonoBehaviour
             if (i != 0)
             {
                 // Strict less-than keeps the earliest direction on ties.
-                if(distante[i] < later)
+                if(distante[i] < nearest)
                 {
-                    distanteIndex = i;
-                    later = distante[i];
+                    nearestIndex = i;
+                    nearest = distante[i];
                 }
             }
             else
             {
-                distanteIndex = i;
-                later = distante[i];
+                nearestIndex = i;
+                nearest = distante[i];
             }
         }
 
         // The line is drawn only if some ray hit, from just outside the body out to the nearest
         // wall.
-        if (later != 50f)
+        if (nearest != 50f)
         {
-            switch (distanteIndex)
+            switch (nearestIndex)
             {
                 case 0:
                     direction = -myTra.up;
@@ -124,41 +123,41 @@ public class enm_spotMove : MonoBehaviour
             }
 
             myLine.SetPosition(0, myTra.position + (direction * 0.25f));
-            myLine.SetPosition(1, myTra.position + (direction * later));
+            myLine.SetPosition(1, myTra.position + (direction * nearest));
         }
 
         BattleSystem.Enemy3DCount++;
         // Random offset up to 2 seconds, so several of these enemies do not fire in step.
-        LookDelta += Random.value * 2;
+        shotDelta += Random.value * 2;
     }
 
     // Update is called once per frame
     void Update()
     {
-        LookDelta += Time.deltaTime;
+        shotDelta += Time.deltaTime;
 
         // At most one shot per 0.4 seconds, and only if a pooled shot is free.
-        if (LookDelta >= 0.4f)
+        if (shotDelta >= 0.4f)
         {
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < chirdren.Length; i++)
             {
-                // IsOk stops the loop after one shot is launched in a tick.
-                if (!IsOk)
+                // IsFired stops the loop after one shot is launched in a tick.
+                if (!IsFired)
                 {
                     if (chirdren[i].activeInHierarchy == false)
                     {
                         shotSource.PlayOneShot(shotClip);
                         chirdren[i].transform.localPosition = Vector3.zero;
                         chirdren[i].SetActive(true);
-                        IsOk = true;
+                        IsFired = true;
                     }
                 }
             }
 
-            IsOk = false;
+            IsFired = false;
             // Subtracting, not resetting, keeps the leftover time, so the rate holds at uneven
             // frame times.
-            LookDelta -= 0.4f;
+            shotDelta -= 0.4f;
         }
 
         headTra.Rotate(0, 25f * Time.deltaTime, 0f);

@@ -81,10 +81,10 @@ public class ThreeDEnemyTests : Scene
         Assert.Contains(Camera.main.GetComponent<AudioSource>().oneShots, c => c.name == "spotShot");
         Assert.True(keeper.transform.parent.position.x < 6f);
         Assert.True(Vector3.Dot(rancher.transform.forward, (player.position - rancher.transform.position).normalized) > 0.99f);
-        Assert.True(rancher.Get<GameObject>("rancher").activeSelf);
+        Assert.True(rancher.Get<GameObject>("bullet").activeSelf);
         Object.Destroy(rancher.gameObject);
         Run(0.1f);
-        Assert.True(rancher.Get<GameObject>("rancher") == null);
+        Assert.True(rancher.Get<GameObject>("bullet") == null);
     }
 
     [Fact]
@@ -148,7 +148,7 @@ public class ThreeDEnemyTests : Scene
         Build();
         EnmRancher rancher = Rancher(new Vector3(5f, 2f, 0.25f));
         GameObject bullet = null;
-        RunUntil(() => (bullet = rancher.Get<GameObject>("rancher")) != null && bullet.activeSelf, 5f);
+        RunUntil(() => (bullet = rancher.Get<GameObject>("bullet")) != null && bullet.activeSelf, 5f);
         Run(1f);
         Assert.True(Vector3.Dot(bullet.transform.forward, (player.position - bullet.transform.position).normalized) > 0.9f);
         Run(3.1f);
