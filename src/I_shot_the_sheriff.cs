@@ -46,7 +46,7 @@ public class I_shot_the_sheriff : MonoBehaviour
 	// Update is called once per frame
 	void Update()
     {
-        Vector3 player = plaTra.position;
+        Vector3 plaPos = plaTra.position;
 
         myLine.enabled = false;
 
@@ -54,7 +54,7 @@ public class I_shot_the_sheriff : MonoBehaviour
         Vector3 justMouse = Vector3.zero;
         
         Ray ray = mainCam.ScreenPointToRay(mousePos);
-        Vector3 check = mainCam.ScreenToViewportPoint(mousePos);
+        Vector3 viewportPos = mainCam.ScreenToViewportPoint(mousePos);
 
         if (BattleSystem.Is2Dor3D)
         {
@@ -77,9 +77,9 @@ public class I_shot_the_sheriff : MonoBehaviour
 
         // The cursor shows only while the mouse is outside the viewport, and hides again inside
         // it.
-        if ((check.x <= 1) && (check.x >= 0))
+        if ((viewportPos.x <= 1) && (viewportPos.x >= 0))
         {
-            if ((check.y >= 0) && (check.y <= 1))
+            if ((viewportPos.y >= 0) && (viewportPos.y <= 1))
             {
                 myTra.position = justMouse;
 
@@ -108,13 +108,13 @@ public class I_shot_the_sheriff : MonoBehaviour
         }
 
         // The shot is a ray from the player toward the aim point, so walls in between catch it.
-        Ray ray2 = new Ray(player, (justMouse - player).normalized);
+        Ray shotRay = new Ray(plaPos, (justMouse - plaPos).normalized);
 
         ShotDelta += Time.deltaTime;
 
         // Only layer 0 hits count; with no hit, no shot fires and the shooting animation times
         // out.
-        if (Physics.Raycast(ray2, out RaycastHit hit, 100f, 1 << 0))
+        if (Physics.Raycast(shotRay, out RaycastHit hit, 100f, 1 << 0))
         {
             if (Input.GetMouseButton(0))
             {
@@ -126,7 +126,7 @@ public class I_shot_the_sheriff : MonoBehaviour
 
                     MyparticleSystem.Play();
 
-                    myLine.SetPosition(0, player);
+                    myLine.SetPosition(0, plaPos);
                     myLine.SetPosition(1, hit.point);
 
                     // Each shot outside special mode adds 1% to the gauge, capped at 1; 50 shots

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// </summary>
 public class TargetMove : MonoBehaviour
 {
-    public static bool Is2Dor3 = true;
+    public static bool Is2Dor3D = true;
     Camera mainCam;
     Animator plaAnim;
     float ShotSpan = 0.2f;
@@ -58,7 +58,7 @@ public class TargetMove : MonoBehaviour
 
         Cursor.visible = false;
         // The view flag is static and outlives the scene, so it is reset here.
-        Is2Dor3 = true;
+        Is2Dor3D = true;
 
     }
 
@@ -190,11 +190,11 @@ public class TargetMove : MonoBehaviour
         }
 
 
-        // ChangeDelta runs 1 to 0 while Is2Dor3 is set and 0 to 1 otherwise, at three units per
+        // ChangeDelta runs 1 to 0 while Is2Dor3D is set and 0 to 1 otherwise, at three units per
         // second, as in BattleSystem.
         if (IsDuringChange)
         {
-            ChangeDelta += (Is2Dor3 ? -3f : 3f) * Time.deltaTime;
+            ChangeDelta += (Is2Dor3D ? -3f : 3f) * Time.deltaTime;
             mainCam.fieldOfView = Mathf.Lerp(60, 1, ChangeDelta);
             mainCamTrans.position = new Vector3(0,0, -450 / mainCam.fieldOfView);
 
@@ -225,7 +225,7 @@ public class TargetMove : MonoBehaviour
 
         myRendrer.enabled = false;
         mainCam.orthographic = false;
-        Is2Dor3 = !Is2Dor3;
+        Is2Dor3D = !Is2Dor3D;
         IsDuringChange = true;
     }
 }

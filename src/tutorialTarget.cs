@@ -63,9 +63,7 @@ public class tutorialTarget : MonoBehaviour
         Vector3 mouse = Input.mousePosition; //スクリーン上のマウス座標
         Vector3 targetPos = Vector3.zero;
 
-        var ray = mainCam.ScreenPointToRay(mouse);
-
-        Vector3 ResultPos = mainCam.ScreenToViewportPoint(mouse); //ビューポート上のマウス座標
+        Vector3 viewportPos = mainCam.ScreenToViewportPoint(mouse); //ビューポート上のマウス座標
 
         // The world point is taken 8 units in front of the camera, so the cursor sits on that
         // plane.
@@ -76,9 +74,9 @@ public class tutorialTarget : MonoBehaviour
 
         // The cursor follows the mouse only while the viewport point is inside 0..1 on both axes;
         // outside it the system cursor is shown again.
-        if (ResultPos.x <= 1.0f && ResultPos.x >= 0.0f)
+        if (viewportPos.x <= 1.0f && viewportPos.x >= 0.0f)
         {
-            if (ResultPos.y >= 0.0f && ResultPos.y <= 1.0f)
+            if (viewportPos.y >= 0.0f && viewportPos.y <= 1.0f)
             {
                 myTra.position = targetPos;
                 if (IsCursorVisible == false)
@@ -112,13 +110,13 @@ public class tutorialTarget : MonoBehaviour
         // local position, so this assumes the player has no offset parent.
         var vec = targetPos - PlayerPos;
 
-        Ray ray2 = new Ray(PlayerPos, vec.normalized);
+        Ray shotRay = new Ray(PlayerPos, vec.normalized);
 
         ShotDelta += Time.deltaTime;
 
         RaycastHit hit;
         // Shots fire only when the ray hits something on layer mask 1 within 10 units.
-        if (Physics.Raycast(ray2, out hit, 10.0f, 1) == true)
+        if (Physics.Raycast(shotRay, out hit, 10.0f, 1) == true)
         {
 
             if (Input.GetMouseButton(0))
