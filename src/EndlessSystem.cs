@@ -62,7 +62,7 @@ public class EndlessSystem : MonoBehaviour
         Time.timeScale = 0.75f;
     }
 
-    GameObject go;
+    GameObject enemyGroup;
     float GateExtraTime = 0;
     void Update()
     {
@@ -71,7 +71,7 @@ public class EndlessSystem : MonoBehaviour
         if (CanMove && !IsSetActive_gate && intoTheGate_span >= 2f && !gateTra.gameObject.activeInHierarchy)
         {
             IsSetActive_gate = true;      
-            Destroy(go);
+            Destroy(enemyGroup);
             gateTra.gameObject.SetActive(true);
         }
 
@@ -119,9 +119,9 @@ public class EndlessSystem : MonoBehaviour
                 // can be chosen. A Level above 2 spawns nothing.
                 switch (Level)
                 {
-                    case 0: go = Instantiate(Enemys01[Random.Range(0, Enemys01.Length)]); break;
-                    case 1: go = Instantiate(Enemys02[Random.Range(0, Enemys02.Length)]); break;
-                    case 2: go = Instantiate(Enemys03[Random.Range(0, Enemys03.Length)]); break;
+                    case 0: enemyGroup = Instantiate(Enemys01[Random.Range(0, Enemys01.Length)]); break;
+                    case 1: enemyGroup = Instantiate(Enemys02[Random.Range(0, Enemys02.Length)]); break;
+                    case 2: enemyGroup = Instantiate(Enemys03[Random.Range(0, Enemys03.Length)]); break;
                 }
                 battleSystem.SpriteUpdate();
                 GateExtraTime= 0;

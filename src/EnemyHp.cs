@@ -14,19 +14,19 @@ public class EnemyHp : MonoBehaviour
     public Vector3 myPivot;
     public bool IsViewtiful;
 
-    GameObject go;
+    GameObject hpGaugePool;
 
     bool IsHpOn;
     // Start is called before the first frame update
     void Start()
     {
-        go = GameObject.FindGameObjectWithTag("EnemyHpGauge");
+        hpGaugePool = GameObject.FindGameObjectWithTag("EnemyHpGauge");
         if (Is3D == false)
         {
 
             if (UseHpGauge == true)
             {
-                go.GetComponent<ObjectPool>().ActivePoolObj(transform);
+                hpGaugePool.GetComponent<ObjectPool>().ActivePoolObj(transform);
             }
         }
     }
@@ -63,7 +63,7 @@ public class EnemyHp : MonoBehaviour
 
     public void HpGaugeOn()
     {
-        go.GetComponent<ObjectPool>().ActivePoolObj(transform);
+        hpGaugePool.GetComponent<ObjectPool>().ActivePoolObj(transform);
     }
 
     public void HpDecreased(int damage)

@@ -33,7 +33,7 @@ public class EnmRushController : MonoBehaviour
 
         // Spots are children of this object, so the child count also tracks live enemies parented
         // here.
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < spots.Length; i++)
         {
             spots[i] = Instantiate(enmSpot, myTra);
             enmSpots[i] = spots[i].GetComponent<enmSpot>();
@@ -63,7 +63,7 @@ public class EnmRushController : MonoBehaviour
                     enmSpots[spotCount].copyObject = enemys[Mathf.CeilToInt(enmData[i].w)];
                     IsEnmActives[i] = true;
                     spotCount++;
-                    if(spotCount==5)spotCount = 0;
+                    if(spotCount==spots.Length)spotCount = 0;
                 }
                 
 

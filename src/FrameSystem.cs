@@ -44,7 +44,7 @@ public class FrameSystem : MonoBehaviour
 
     bool IsvolRegulate;
     bool IsEnd;
-    GameObject go;
+    GameObject enemyGroup;
 
     float GateExtraTime;
 
@@ -105,7 +105,7 @@ public class FrameSystem : MonoBehaviour
                             IsSetActive_gate = true;
 
                             // Destroys the previous enemy group before the gate opens.
-                            Destroy(go);
+                            Destroy(enemyGroup);
 
                             When_GateAppers_Ivent(StageNumber);
 
@@ -119,7 +119,7 @@ public class FrameSystem : MonoBehaviour
                         {
                             IsSetActive_gate = true;
 
-                            Destroy(go);
+                            Destroy(enemyGroup);
 
                             When_GateAppers_Ivent(StageNumber);
 
@@ -213,10 +213,10 @@ public class FrameSystem : MonoBehaviour
 
                     // Progress is incremented first, so this reads the entry for the gate just
                     // passed.
-                    go = Instantiate(Enemys[EnemyNumber[Progress - 1]]);
+                    enemyGroup = Instantiate(Enemys[EnemyNumber[Progress - 1]]);
                     // A group tagged "Finish" clears the all-clear flag at once, so the gate is
                     // not reopened before the boss's enemies are counted.
-                    if (go.gameObject.tag == "Finish")
+                    if (enemyGroup.tag == "Finish")
                     {
                         battleSystem.IsEnemyAllClear = false;
                     }
@@ -318,9 +318,9 @@ public class FrameSystem : MonoBehaviour
     /// Chooses the countdown value shown when a gate appears; the 1 and 2 values are at the
     /// Progress values where the next gate changes tempo.
     /// </summary>
-    void When_GateAppers_Ivent(int i)
+    void When_GateAppers_Ivent(int stage)
     {
-        switch (i)
+        switch (stage)
         {
             case 0:
                 switch (Progress)
@@ -392,9 +392,9 @@ public class FrameSystem : MonoBehaviour
     /// At set Progress values, entering the gate changes game speed, music pitch and particles,
     /// restores player HP to 5, and adds two seconds to the passage animation.
     /// </summary>
-    void When_intoTheGate_Ivent(int i)
+    void When_intoTheGate_Ivent(int stage)
     {
-        switch (i)
+        switch (stage)
         {
             case 0:
                 switch (Progress)

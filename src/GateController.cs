@@ -129,7 +129,7 @@ public class GateController : MonoBehaviour
                     }
                 }
 
-                camTra.position = Vector3.Lerp(new Vector3(camPosSaved.x, camPosSaved.y, camPosSaved.z), new Vector3(0, 0, -0.2f), Mathf.SmoothStep(0, 1, camZoom_delta));
+                camTra.position = Vector3.Lerp(camPosSaved, new Vector3(0, 0, -0.2f), Mathf.SmoothStep(0, 1, camZoom_delta));
                 // orthographicSize goes from 3.95 down to 0.1; with camZoom_delta 0.5 this gives
                 // about 2.03.
                 mainCam.orthographicSize = Mathf.Lerp(3.95f, 0.1f, camZoom_delta);

@@ -15,8 +15,7 @@ public class ObjectPool : MonoBehaviour
         myTra = transform;
         for (int i = 0; i < Number; i++)
         {
-            GameObject pooled = Instantiate(poolObject,myTra);
-            children.Add(pooled);
+            children.Add(Instantiate(poolObject,myTra));
         }
     }
     /// <summary>

@@ -80,9 +80,9 @@ public class SceneController : MonoBehaviour
     {
         SceneManager.LoadScene("TutolialScene");
     }
-    public void RestartSpecial(bool a)
+    public void RestartSpecial(bool special)
     {
-        SpecialRestart = a;
+        SpecialRestart = special;
         GotoGame();
     }
     public void Restart(float time)

@@ -10,7 +10,7 @@ public class SimpleAnim : MonoBehaviour
     private Sprite[] cells;
     SpriteRenderer myRend;
     float delta;
-    int  a;
+    int  cellIndex;
 
     // Start is called before the first frame update
     void Start()
@@ -33,15 +33,15 @@ public class SimpleAnim : MonoBehaviour
             // span.
             delta = 0;
 
-            a++;
+            cellIndex++;
 
-            if (a >= cells.Length)
+            if (cellIndex >= cells.Length)
             {
-                a = 0;
+                cellIndex = 0;
             }
 
             // The first cell shown is index 1; cells must not be empty.
-            myRend.sprite = cells[a];
+            myRend.sprite = cells[cellIndex];
         }
 
     }

@@ -40,9 +40,9 @@ public class SomebodyToLove : MonoBehaviour
         volumeController=GameObject.FindGameObjectWithTag("GameController").GetComponent<volumeController>();
 
         RectTransform myRect=GetComponent<RectTransform>();
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < chiledTra.Length; i++)
         {
-            chiledTra[i] =myRect.transform.GetChild(i).GetComponent<RectTransform>();
+            chiledTra[i] =myRect.GetChild(i).GetComponent<RectTransform>();
             chiledrenRenderer[i] = chiledTra[i].GetComponent<Image>();
         }
 
@@ -59,7 +59,7 @@ public class SomebodyToLove : MonoBehaviour
 
             if (BeforeHitPoint!=playerHitPoint)
             {
-                for (int i = 0; i < 5; i++)
+                for (int i = 0; i < chiledTra.Length; i++)
                 {
                     // Hearts 0..hp-1 show the full sprite; the rest show the empty one. Example:
                     // hp 3 lights hearts 0, 1 and 2.

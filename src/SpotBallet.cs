@@ -14,7 +14,7 @@ public class SpotBallet : MonoBehaviour
     Vector3 targetPos;
     Vector3 firstPos;
 
-    int i = 0;
+    int colorIndex = 0;
     float LifeTime = 0;
     void Awake()
     {
@@ -50,10 +50,10 @@ public class SpotBallet : MonoBehaviour
             gameObject.SetActive(false);
         }
 
-        // After the first cycle, case 2 sets i to 0 and the increment then makes it 1. Magenta
-        // therefore shows only on the very first frame, and later frames alternate yellow and
-        // cyan.
-        switch (i)
+        // After the first cycle, case 2 sets colorIndex to 0 and the increment then makes it 1.
+        // Magenta therefore shows only on the very first frame, and later frames alternate yellow
+        // and cyan.
+        switch (colorIndex)
         {
             case 0:
                 myRenderer.color = Color.magenta;
@@ -63,10 +63,10 @@ public class SpotBallet : MonoBehaviour
                 break;
             case 2:
                 myRenderer.color = Color.cyan;
-                i = 0;
+                colorIndex = 0;
                 break;
         }
-        i++;
+        colorIndex++;
         // LifeTime/2 reaches the target at 2 s and keeps going unclamped, to 1.5 times the path at
         // 3 s.
         myTra.position = Vector3.LerpUnclamped(firstPos, targetPos, LifeTime / 2);

@@ -45,11 +45,11 @@ public class enemyHpGauge : MonoBehaviour
         // Re-projected every frame so the bar tracks the enemy on screen.
         Vector2 GaugePos = mainCam.WorldToScreenPoint(tagetTra.position + myPivot);
         myTra.position = GaugePos;
-        float maxHp = targetEnemyHp.myHp;
-        float maxMaxHp = targetEnemyHp.maxHp;
-        // maxHp / maxMaxHp * maxMaxHp reduces to current HP, so x = myHp - maxHp; e.g. 6 of 10 HP
+        float hp = targetEnemyHp.myHp;
+        float maxHp = targetEnemyHp.maxHp;
+        // hp / maxHp * maxHp reduces to current HP, so x = hp - maxHp; e.g. 6 of 10 HP
         // shifts the bar 4 left.
-        hpBar.localPosition = new Vector2(maxHp / maxMaxHp * maxMaxHp - maxMaxHp, 0);
+        hpBar.localPosition = new Vector2(hp / maxHp * maxHp - maxHp, 0);
         // IsChange records the last color applied, so the color is only set when the state flips:
         // green normally, gray while IsViewtiful.
         if (!IsViewtiful)
@@ -79,7 +79,7 @@ public class enemyHpGauge : MonoBehaviour
 
     void UpdateHpGauge()
     {
-        float maxHp = targetEnemyHp.myHp;
-        hpBar.sizeDelta = new Vector2(maxHp * 2, 10);
+        float hp = targetEnemyHp.myHp;
+        hpBar.sizeDelta = new Vector2(hp * 2, 10);
     }
 }

@@ -38,8 +38,8 @@ public class EndlessTests : Scene
     GameObject Pass()
     {
         Enter(gate);
-        RunUntil(() => endless.Get<GameObject>("go") != null && !endless.Get<bool>("Isplayer_intoTheGate"));
-        GameObject wave = endless.Get<GameObject>("go");
+        RunUntil(() => endless.Get<GameObject>("enemyGroup") != null && !endless.Get<bool>("Isplayer_intoTheGate"));
+        GameObject wave = endless.Get<GameObject>("enemyGroup");
         Kill(wave);
         return wave;
     }

@@ -32,7 +32,7 @@ public class StageTests : Scene
         RunUntil(() => frame.Progress > progress || SceneManager.GetActiveScene().name != "Stage0");
     }
 
-    void KillWave() => Kill(frame.Get<GameObject>("go"));
+    void KillWave() => Kill(frame.Get<GameObject>("enemyGroup"));
 
     NumberCount Countdown => frame.Get<NumberCount>("numberCount");
 
@@ -53,7 +53,7 @@ public class StageTests : Scene
         Assert.Equal(1, frame.Progress);
         Assert.True(PlayerMove.player_CanMove);
         Assert.Equal(1, BattleSystem.Enemy2DCount);
-        GameObject wave = frame.Get<GameObject>("go");
+        GameObject wave = frame.Get<GameObject>("enemyGroup");
         RunUntil(() => !gate.gameObject.activeSelf, 2f);
 
         KillWave();
