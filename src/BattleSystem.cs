@@ -24,12 +24,12 @@ public class BattleSystem : MonoBehaviour
     Sprite target;
     volumeController VolumeController;
     float ChangeDelta;
-    float ChangeDelta02;
+    float returnDelta;
     Vector3 FirstCamPos;
     bool IsDuringChange;
     Vector3 BeforeCamPos =Vector3.zero;
     Quaternion BeforeCamRotate = Quaternion.identity;
-    bool IsChange02;
+    bool IsReturning;
     public bool IsEnemyAllClear;
     bool IsSpriteNull;
     // Start is called before the first frame update
@@ -138,17 +138,17 @@ public class BattleSystem : MonoBehaviour
         }
 
 
-        if (IsChange02)
+        if (IsReturning)
         {
-            ChangeDelta02 += Time.deltaTime * 3f;
+            returnDelta += Time.deltaTime * 3f;
             // Eases the camera from wherever it was left back to the centre at its starting depth,
             // then runs the normal switch.
-            mainCamTrans.position = Vector3.Lerp(BeforeCamPos, new Vector3(0, 0, FirstCamPos.z), Mathf.SmoothStep(0, 1, ChangeDelta02));
-            mainCamTrans.rotation = Quaternion.Lerp(BeforeCamRotate, Quaternion.identity, Mathf.SmoothStep(0, 1, ChangeDelta02));
+            mainCamTrans.position = Vector3.Lerp(BeforeCamPos, new Vector3(0, 0, FirstCamPos.z), Mathf.SmoothStep(0, 1, returnDelta));
+            mainCamTrans.rotation = Quaternion.Lerp(BeforeCamRotate, Quaternion.identity, Mathf.SmoothStep(0, 1, returnDelta));
 
-            if (ChangeDelta02 > 1)
+            if (returnDelta > 1)
             {
-                IsChange02 = false;
+                IsReturning = false;
                 ChangeOrthographic();
             }
         }
@@ -179,7 +179,7 @@ public class BattleSystem : MonoBehaviour
     public void ChangeOrthographic()
     {
 
-        ChangeDelta02 = 0;
+        returnDelta = 0;
         BeforeCamPos = mainCamTrans.position;
         BeforeCamRotate = mainCamTrans.rotation;
 
@@ -217,7 +217,7 @@ public class BattleSystem : MonoBehaviour
         {
             if (Is2Dor3D)
             {
-                IsChange02 = true;
+                IsReturning = true;
                 return;
             }
         }

@@ -14,7 +14,7 @@ public class BossController : MonoBehaviour
     private float rotateSpeed = 10;
 
     private Vector3 sinPos;
-    private Vector3 apos;
+    private Vector3 introOffset;
     private GameObject colliderObject;
 
     private Transform BossHp;
@@ -91,7 +91,7 @@ public class BossController : MonoBehaviour
             startDelta += Time.deltaTime / 3f;
             myHpGauge.fillAmount = Mathf.SmoothStep(0f,1f, startDelta);
             BossHp.localPosition = Vector3.Lerp(new Vector3(0f, 50f, 0f), new Vector3(0f, 0f, 0f), Mathf.SmoothStep(0f, 1f, startDelta));
-            apos = Vector3.Lerp(new Vector3(0f, 15f, 0f), new Vector3(0f, 0f, 0f), Mathf.SmoothStep(0f, 1f, startDelta));
+            introOffset = Vector3.Lerp(new Vector3(0f, 15f, 0f), new Vector3(0f, 0f, 0f), Mathf.SmoothStep(0f, 1f, startDelta));
         }
 
 
@@ -104,7 +104,7 @@ public class BossController : MonoBehaviour
 
             if (rotateSpeed < 0f) rotateSpeed += 10;
 
-            baseTra.localPosition = sinPos + apos;
+            baseTra.localPosition = sinPos + introOffset;
             // Bobs between 0 and 1 unit above the intro offset.
             sinPos = new Vector3(0f, Mathf.Sin(Time.time) * 0.5f + 0.5f, 0f);
         }

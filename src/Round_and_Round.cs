@@ -11,7 +11,7 @@ public class Round_and_Round : MonoBehaviour
     /// Starts at -10 so spawning begins 16.5 seconds in and stops at 23 seconds.
     /// </summary>
     float delta = -10;
-    float delta2;
+    float spawnDelta;
     GameObject go;
     int SwithCount;
     // Start is called before the first frame update
@@ -27,12 +27,12 @@ public class Round_and_Round : MonoBehaviour
 
         if (delta>=6.5f && delta<=13)
         {
-            delta2 += Time.deltaTime;
+            spawnDelta += Time.deltaTime;
 
             // One frame per 0.05 seconds at most; a frame longer than that still spawns only one.
-            if(delta2>=0.05f)
+            if(spawnDelta>=0.05f)
             {
-                delta2 = 0;
+                spawnDelta = 0;
 
                 switch (SwithCount)
                 {
