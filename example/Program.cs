@@ -60,7 +60,7 @@ public static class Program
 
     static EnemyHp FirstEnemy(FrameSystem frameSystem)
     {
-        GameObject wave = frameSystem.Get<GameObject>("go");
+        GameObject wave = frameSystem.Get<GameObject>("enemyGroup");
         for (int i = 0; wave && i < wave.transform.childCount; i++)
         {
             EnemyHp e = wave.transform.GetChild(i).GetComponent<EnemyHp>();
